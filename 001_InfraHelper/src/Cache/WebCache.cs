@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Caching;
+using Infra.Helper.Common;
+using Infra.Helper.Log;
+
+namespace Infra.Helper.Cache
+{
+    public class WebCache: IApplicationCache
+    {
+        /// <summary>
+        /// OnRemove
+        /// </summary>
+        private CacheItemRemovedCallback OnRemove = null;
+
+
+        /// <summary>
+        /// WebCache
+        /// </summary>
+        public WebCache()
+        {
+            OnRemove += new CacheItemRemovedCallback(CacheCallBack);
+        }
+
+
+        /// <summary>
+        /// Insert
+        /// </summary>
+        /// <param name="strKey"></param>
+        /// <param name="objData"></param>
+        /// <param name="strFileNameWithPath"></param>
+        public void Insert(string strKey, object objData, string strFileNameWithPath)
+        {
+            CacheDependency objCacheDependency = new CacheDependency(strFileNameWithPath);
+            HttpRuntime.Cache.Insert(strKey, objData, objCacheDependency, Cache.NoAbsoluteExpiration,
+                                new TimeSpan(6, 0, 0), CacheItemPriority.NotRemovable, // never remove 
+                                OnRemove);
+
+        }
+
+        /// <summary>
+        /// Insert
+        /// </summary>
+        /// <param name="strKey"></param>
+        /// <param name="objData"></param>
+        /// <param name="objCacheDependency"></param>
+        public void Insert(string strKey, object objData, AppCacheDependency objCacheDependency)
+        {
+            HttpRuntime.Cache.Insert(strKey, objData, objCacheDependency, Cache.NoAbsoluteExpiration,
+                                new TimeSpan(6, 0, 0), CacheItemPriority.NotRemovable, // never remove 
+                                OnRemove);
+        }
+
+        /// <summary>
+        /// GetData
+        /// </summary>
+        public object GetData(string strKey)
+        {
+
+            return HttpRuntime.Cache[strKey];
+        }
+
+        /// <summary>
+        /// Remove
+        /// </summary>
+        public void Remove(string strKey)
+        {
+            HttpRuntime.Cache.Remove(strKey);
+        }
+
+        /// <summary>
+        /// IsCache
+        /// </summary>
+        public bool IsValidCache(string strKey)
+        {
+
+            if (null == HttpRuntime.Cache[strKey])
+                return false;
+            else
+                return true;
+        }
+
+        /// <summary>
+        /// Insert
+        /// </summary>
+        /// <param name="strKey"></param>
+        /// <param name="objData"></param>
+        public void Insert(string strKey, object objData)
+        {
+            HttpRuntime.Cache.Insert(strKey, objData, null, Cache.NoAbsoluteExpiration,
+                              new TimeSpan(6, 0, 0), CacheItemPriority.NotRemovable, // never remove  
+                              OnRemove);
+
+        }
+
+
+        /// <summary>
+        /// CacheCallBack
+        /// </summary>
+        /// <param name="Key"></param>
+        /// <param name="Value"></param>
+        /// <param name="ItemRemoved"></param>
+        public void CacheCallBack(string Key, object Value, CacheItemRemovedReason ItemRemoved)
+        {
+            AppContext context = new AppContext("-1", "-1", ".NETRUNTIME");
+
+            LoggerManager.LogWarning(Key + " REMOVED", ItemRemoved.ToString());
+
+
+        }
+    }
+}

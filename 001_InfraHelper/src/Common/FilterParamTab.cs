@@ -1,0 +1,86 @@
+using System;
+using System.Data;
+using System.Diagnostics.CodeAnalysis;
+using Oracle.DataAccess.Client;
+using Oracle.DataAccess.Types;
+
+namespace Infra.Helper.Common
+{
+    public class FilterParamTab : IOracleCustomType
+    {
+        #region Member Variables
+        private FilterParam[] m_FILTERPARAM;
+        #endregion
+
+        #region Constructors
+
+        public FilterParamTab()
+        {
+        }
+
+        #endregion
+
+        #region Public Properties
+        [SuppressMessage("Microsoft.Performance", "CA1819:PropertiesShouldNotReturnArrays")]
+        [OracleArrayMapping()]
+        public virtual FilterParam[] Value
+        {
+            get
+            {
+                return m_FILTERPARAM;
+            }
+            set
+            {
+                m_FILTERPARAM = value;
+            }
+        }
+        #endregion
+
+        #region IOracleCustomType members
+        /// <summary>
+        /// This is an implementation of IOracleCustomType.FromCustomObject().
+        /// This method sets the values of instance variables to the 
+        /// attributes of a embedded CUSTOM object.
+        /// </summary>
+        public virtual void FromCustomObject(OracleConnection con, IntPtr pUdt)
+        {
+            OracleUdt.SetValue(con, pUdt, 0, m_FILTERPARAM);
+        }
+
+        /// <summary>
+        /// This is an implementation of IOracleCustomType.ToCustomObject().
+        /// This method sets the values of attributes of an embedded CUSTOM object 
+        /// to instance variables.
+        /// </summary>
+        public virtual void ToCustomObject(OracleConnection con, IntPtr pUdt)
+        {
+            m_FILTERPARAM = (FilterParam[])OracleUdt.GetValue(con, pUdt, 0);
+        }
+        #endregion
+
+    }
+
+
+    [OracleCustomTypeMappingAttribute("FILTERPARAMTAB")]
+    public class FILTERPARAMTABFactory : IOracleCustomTypeFactory, IOracleArrayTypeFactory
+    {
+        public virtual IOracleCustomType CreateObject()
+        {
+            FilterParamTab obj = new FilterParamTab();
+            return obj;
+        }
+
+        public virtual Array CreateArray(int length)
+        {
+            FilterParam[] array = new FilterParam[length];
+            return (System.Array)array;
+        }
+
+        public virtual Array CreateStatusArray(int length)
+        {
+            return null;
+        }
+
+    }
+
+}

@@ -1,0 +1,138 @@
+using System;
+using Oracle.DataAccess.Types;
+using Oracle.DataAccess.Client;
+
+namespace Infra.Helper.Lock
+{
+    /// <summary>
+    /// TYPE_LOCK_OBJMAPPER
+    /// </summary>
+    public class TYPE_LOCK_OBJMAPPER : IOracleCustomType
+    {
+        [OracleObjectMapping("LOCK_UID")]
+        public Nullable<long> LOCK_UID;
+
+        [OracleObjectMapping("SEQ_NO")]
+        public Nullable<decimal> SEQ_NO;
+
+        [OracleObjectMapping("TBL_NAME")]
+        public string TBL_NAME;
+
+        [OracleObjectMapping("LOCK_BY")]
+        public string LOCK_BY;
+
+        [OracleObjectMapping("ROW_ID")]
+        public string ROW_ID;
+
+        [OracleObjectMapping("UPDT_STAMP")]
+        public Nullable<DateTime> UPDT_STAMP;
+
+        [OracleObjectMapping("GROUP_KEY")]
+        public Nullable<long> GROUP_KEY;
+
+
+        [OracleObjectMapping("PROCESS_TYP")]
+        public string PROCESS_TYP;
+
+        [OracleObjectMapping("AGENT_UID")]
+        public Nullable<long> AGENT_UID;
+
+        [OracleObjectMapping("SESSION_UID")]
+        public Nullable<long> SESSION_UID;
+
+
+        [OracleObjectMapping("PROGRAM")]
+        public string PROGRAM;
+
+        [OracleObjectMapping("CLIENT_IP")]
+        public string CLIENT_IP;
+
+        [OracleObjectMapping("ISLOCK")]
+        public string ISLOCK;
+
+        [OracleObjectMapping("LOCK_OLD_REC")]
+        public string LOCK_OLD_REC;
+
+
+        [OracleObjectMapping("ERR_CODE")]
+        public string ERR_CODE;
+
+        [OracleObjectMapping("ERR_MSG")]
+        public string ERR_MSG;
+
+
+        /// <summary>
+        /// objTYPE_LOCK_OBJMAPPER
+        /// </summary>
+        public LockRecord objTYPE_LOCK_OBJ { private set; get; }
+
+        /// <summary>
+        /// TYPE_LOCK_OBJMAPPER
+        /// </summary>
+        public TYPE_LOCK_OBJMAPPER()
+        {
+
+        }
+
+        /// <summary>
+        /// TYPE_LOCK_OBJMAPPER
+        /// </summary>
+        public TYPE_LOCK_OBJMAPPER(LockRecord objTYPE_LOCK_OBJ)
+        {
+            this.objTYPE_LOCK_OBJ = objTYPE_LOCK_OBJ;
+        }
+
+
+
+        /// <summary>
+        /// FromCustomObject
+        /// </summary>
+        public virtual void FromCustomObject(OracleConnection objCon, IntPtr objUdt)
+        {
+            OracleUdt.SetValue(objCon, objUdt, "LOCK_UID", objTYPE_LOCK_OBJ.LockUid);
+            OracleUdt.SetValue(objCon, objUdt, "SEQ_NO", objTYPE_LOCK_OBJ.SeqNo);
+            OracleUdt.SetValue(objCon, objUdt, "TBL_NAME", objTYPE_LOCK_OBJ.TableName);
+            OracleUdt.SetValue(objCon, objUdt, "LOCK_BY", objTYPE_LOCK_OBJ.LockBy);
+            OracleUdt.SetValue(objCon, objUdt, "ROW_ID", objTYPE_LOCK_OBJ.RowId);
+            OracleUdt.SetValue(objCon, objUdt, "UPDT_STAMP", objTYPE_LOCK_OBJ.UpdateStamp);
+            OracleUdt.SetValue(objCon, objUdt, "GROUP_KEY", objTYPE_LOCK_OBJ.GroupKey);
+            OracleUdt.SetValue(objCon, objUdt, "PROCESS_TYP", objTYPE_LOCK_OBJ.ProcessType);
+            OracleUdt.SetValue(objCon, objUdt, "AGENT_UID", objTYPE_LOCK_OBJ.AgentUid);
+            OracleUdt.SetValue(objCon, objUdt, "SESSION_UID", objTYPE_LOCK_OBJ.SessionUid);
+            OracleUdt.SetValue(objCon, objUdt, "PROGRAM", objTYPE_LOCK_OBJ.Program);
+            OracleUdt.SetValue(objCon, objUdt, "CLIENT_IP", objTYPE_LOCK_OBJ.ClientIp);
+            OracleUdt.SetValue(objCon, objUdt, "ISLOCK", objTYPE_LOCK_OBJ.IsLock);
+            OracleUdt.SetValue(objCon, objUdt, "LOCK_OLD_REC", objTYPE_LOCK_OBJ.LockOldRecord);
+            OracleUdt.SetValue(objCon, objUdt, "ERR_CODE", objTYPE_LOCK_OBJ.ErrorCode);
+            OracleUdt.SetValue(objCon, objUdt, "ERR_MSG", objTYPE_LOCK_OBJ.ErrorMessage);
+        }
+
+        /// <summary>
+        /// ToCustomObject
+        /// </summary>
+        public virtual void ToCustomObject(OracleConnection objCon, IntPtr objUdt)
+        {
+        }
+
+
+    }
+
+    /// <summary>
+    /// LockRecordFactory
+    /// </summary>
+    [OracleCustomTypeMapping("TYPE_LOCK_OBJ")]
+    public class TYPE_LOCK_OBJFactory : IOracleCustomTypeFactory
+    {
+        /// <summary>
+        /// CreateObject
+        /// </summary>
+        public virtual IOracleCustomType CreateObject()
+        {
+            TYPE_LOCK_OBJMAPPER objTYPE_LOCK_OBJMAPPER = new TYPE_LOCK_OBJMAPPER();
+
+            return objTYPE_LOCK_OBJMAPPER;
+        }
+
+    }
+    
+}

@@ -1,0 +1,9 @@
+namespace Infra.Helper.Sequence
+{
+    public enum SequenceResult
+    {
+        Complete,
+        Incomplete,
+        NothingToDo
+    }
+}

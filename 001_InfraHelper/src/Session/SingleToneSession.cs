@@ -1,0 +1,68 @@
+namespace Infra.Helper.Session
+{
+    using System.Collections;
+    using Infra.Helper.Error;
+
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// This is simplest implmentation of the Session. It is singletone class
+    /// So it may be fast but will not scale if memory utilsation goes very high.
+    /// In the absence of distributed cache this will act as default way of storing
+    /// session informations
+    /// </summary>
+    public class SingleToneSession : IApplicationSession
+    {
+        /// <summary>
+        /// Static session member
+        /// </summary>
+        private static Hashtable Hashtable = new Hashtable();
+
+        /// <summary>
+        /// Add the session information
+        /// </summary>
+        /// <param name="strUniqueID">unique id like session id</param>
+        /// <param name="strKey">Key name to index</param>
+        /// <param name="objVal">Value that has to be stored</param>
+        public void Add(string strUniqueID, string strKey, object objVal)
+        {
+            if (Hashtable.ContainsKey(strKey))
+            {
+                Hashtable.Remove(strKey);
+            }
+
+            Hashtable.Add(strKey, objVal);
+        }
+
+        /// <summary>
+        /// Get the session information based on the key
+        /// </summary>
+        /// <typeparam name="T">Generics type of the property that need to be returned</typeparam>
+        /// <param name="strUniqueID">unique id like session id</param>
+        /// <param name="strKey">Key name to index</param>
+        /// <returns>return the session information if it exists otherwise throws exception</returns>
+        public T Get<T>(string strUniqueID, string strKey)
+        {
+            return (T)Hashtable[strKey];
+        }
+
+        /// <summary>
+        /// Delete the session information
+        /// </summary>
+        /// <param name="strUniqueID">unique id like session id</param>
+        /// <param name="strKey">Key name to index</param>
+        public void Remove(string strUniqueID, string strKey)
+        {
+            Hashtable.Remove(strKey);
+        }
+
+        /// <summary>
+        /// Clear all the session information
+        /// </summary>
+        /// <param name="strUniqueID">unique id like session id</param>
+        public void RemoveAll(string strUniqueID)
+        {
+            Hashtable.Clear();
+        }
+    }
+}
