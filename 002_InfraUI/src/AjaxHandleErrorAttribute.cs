@@ -10,7 +10,6 @@ using System.Data.Common;
 using System.Web;
 using System.Web.Mvc;
 
-using Starnet.Lib.LibCacheCommon;
 using Starnet.Lib.DataTransfer;
 using Infra.Helper.Error;
 using Infra.Helper.Common;

@@ -4,7 +4,6 @@
  * user. It also carries settable id, title and message values.
  */
 using System;
-using Starnet.Security.Common.Definitions;
 using System.ComponentModel.DataAnnotations;
 
 namespace Infra.UI

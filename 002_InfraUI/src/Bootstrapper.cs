@@ -11,7 +11,6 @@ using Microsoft.Practices.Unity.Configuration;
 using System.Configuration;
 using System.Web.Hosting;
 using Microsoft.Practices.ServiceLocation;
-using Starnet.Lib.Caching.Containers;
 using System.IO;
 
 namespace Infra.UI

@@ -14,8 +14,6 @@ using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web.Mvc;
-using Starnet;
-using Starnet.Framework;
 using System.Text;
 using System.Web;
 

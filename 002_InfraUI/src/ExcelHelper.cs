@@ -67,8 +67,8 @@ namespace Infra.UI
         /// The sheet and the default style are created in Export and used by PopulateCellData and
         /// WriteCell, so those methods only work within an Export call.
         /// </summary>
-        private Sheet sheet;
-        private CellStyle defaultCellStyle;
+        private ISheet sheet;
+        private ICellStyle defaultCellStyle;
         
         #endregion Private Members
         #region Public members
@@ -145,7 +145,7 @@ namespace Infra.UI
                 if (hasTitleRow)
                 {
                     // Row 0 is the title; the post-increment leaves rowNumber at 1 for the header.
-                    Row titleRow = sheet.CreateRow(rowNumber++);
+                    IRow titleRow = sheet.CreateRow(rowNumber++);
                     // Row height is in twentieths of a point, so 17 * 20 gives a 17-point title
                     // row.
                     titleRow.Height = Convert.ToInt16(17 * 20);
@@ -155,57 +155,57 @@ namespace Infra.UI
                     // values run from 0 without gaps. HeaderRowTemplate must be set before Export.
                     sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, HeaderRowTemplate.Cells.Count - 1));
 
-                    Cell titleCell = titleRow.CreateCell(0);
+                    ICell titleCell = titleRow.CreateCell(0);
                     titleCell.SetCellValue(rowTitle);
 
                     // Styles are created on this workbook during each Export, since a cell style
                     // belongs to the workbook that made it.
-                    CellStyle titleStyle = workbook.CreateCellStyle();
+                    ICellStyle titleStyle = workbook.CreateCellStyle();
 
-                    titleStyle.Alignment = HorizontalAlignment.CENTER;
-                    titleStyle.VerticalAlignment = VerticalAlignment.CENTER;
-                    titleStyle.FillForegroundColor = HSSFColor.GREY_40_PERCENT.index;
-                    titleStyle.FillPattern = FillPatternType.SOLID_FOREGROUND;
+                    titleStyle.Alignment = HorizontalAlignment.Center;
+                    titleStyle.VerticalAlignment = VerticalAlignment.Center;
+                    titleStyle.FillForegroundColor = HSSFColor.Grey40Percent.Index;
+                    titleStyle.FillPattern = FillPattern.SolidForeground;
 
-                    Font titleFont = workbook.CreateFont();
+                    IFont titleFont = workbook.CreateFont();
                     titleFont.Boldweight = 600;
                     titleFont.FontHeightInPoints = 14;
-                    titleFont.Color = HSSFColor.BLACK.index;
+                    titleFont.Color = HSSFColor.Black.Index;
 
                     titleStyle.SetFont(titleFont);
                     titleCell.CellStyle = titleStyle;
                 }
 
                 // header cell style
-                CellStyle headerStyle = workbook.CreateCellStyle();
-                headerStyle.Alignment = HorizontalAlignment.CENTER;
-                headerStyle.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-                headerStyle.FillPattern = FillPatternType.SOLID_FOREGROUND;
+                ICellStyle headerStyle = workbook.CreateCellStyle();
+                headerStyle.Alignment = HorizontalAlignment.Center;
+                headerStyle.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+                headerStyle.FillPattern = FillPattern.SolidForeground;
 
-                Font headerFont = workbook.CreateFont();
+                IFont headerFont = workbook.CreateFont();
                 headerFont.FontHeightInPoints = 10;
-                headerFont.Color = HSSFColor.BLACK.index;
+                headerFont.Color = HSSFColor.Black.Index;
                 headerFont.Boldweight = 600;
                 headerStyle.SetFont(headerFont);
 
-                headerStyle.BorderBottom = CellBorderType.THIN;
-                headerStyle.BottomBorderColor = HSSFColor.GREY_40_PERCENT.index;
-                headerStyle.BorderTop = CellBorderType.THIN;
-                headerStyle.TopBorderColor = HSSFColor.GREY_40_PERCENT.index;
-                headerStyle.BorderLeft = CellBorderType.THIN;
-                headerStyle.LeftBorderColor = HSSFColor.GREY_40_PERCENT.index;
-                headerStyle.BorderRight = CellBorderType.THIN;
-                headerStyle.RightBorderColor = HSSFColor.GREY_40_PERCENT.index;
+                headerStyle.BorderBottom = BorderStyle.Thin;
+                headerStyle.BottomBorderColor = HSSFColor.Grey40Percent.Index;
+                headerStyle.BorderTop = BorderStyle.Thin;
+                headerStyle.TopBorderColor = HSSFColor.Grey40Percent.Index;
+                headerStyle.BorderLeft = BorderStyle.Thin;
+                headerStyle.LeftBorderColor = HSSFColor.Grey40Percent.Index;
+                headerStyle.BorderRight = BorderStyle.Thin;
+                headerStyle.RightBorderColor = HSSFColor.Grey40Percent.Index;
 
                 // create header row and write cells from list.
-                Row headerRow = sheet.CreateRow(rowNumber++);
+                IRow headerRow = sheet.CreateRow(rowNumber++);
                 // 300 twentieths of a point, which makes a 15-point header row.
                 headerRow.Height = 300;
                 // Header cells are written at their own CellIndex and sized by CellWidth, in 1/256
                 // of a character width; the ordering only fixes the write sequence.
                 var headerCells = HeaderRowTemplate.Cells.OrderBy(m => m.CellIndex); // header
 
-                Cell cell = null;
+                ICell cell = null;
                 
                 foreach (var headerCell in headerCells)
                 {
@@ -227,14 +227,14 @@ namespace Infra.UI
                 defaultCellStyle = workbook.CreateCellStyle();
 
                 // Borders only; data cells keep the default font and alignment.
-                defaultCellStyle.BorderBottom = CellBorderType.THIN;
-                defaultCellStyle.BottomBorderColor = HSSFColor.GREY_40_PERCENT.index;
-                defaultCellStyle.BorderTop = CellBorderType.THIN;
-                defaultCellStyle.TopBorderColor = HSSFColor.GREY_40_PERCENT.index;
-                defaultCellStyle.BorderLeft = CellBorderType.THIN;
-                defaultCellStyle.LeftBorderColor = HSSFColor.GREY_40_PERCENT.index;
-                defaultCellStyle.BorderRight = CellBorderType.THIN;
-                defaultCellStyle.RightBorderColor = HSSFColor.GREY_40_PERCENT.index;
+                defaultCellStyle.BorderBottom = BorderStyle.Thin;
+                defaultCellStyle.BottomBorderColor = HSSFColor.Grey40Percent.Index;
+                defaultCellStyle.BorderTop = BorderStyle.Thin;
+                defaultCellStyle.TopBorderColor = HSSFColor.Grey40Percent.Index;
+                defaultCellStyle.BorderLeft = BorderStyle.Thin;
+                defaultCellStyle.LeftBorderColor = HSSFColor.Grey40Percent.Index;
+                defaultCellStyle.BorderRight = BorderStyle.Thin;
+                defaultCellStyle.RightBorderColor = HSSFColor.Grey40Percent.Index;
 
                 // process source data after header cell is complete
                 this.PopulateCellData();
@@ -290,9 +290,9 @@ namespace Infra.UI
             // when data source is not null (when any query results is not found to return at least one row)
             // write cell-valued rows.
             object cellValue = string.Empty;
-            Cell currentCell = null;
-            DataFormat format = null;
-            CellStyle dateDataStyle = null;
+            ICell currentCell = null;
+            IDataFormat format = null;
+            ICellStyle dateDataStyle = null;
             // With null or empty Data, the file holds only the title and header rows.
             if (Data != null && Data.Count > 0)
             {
@@ -304,7 +304,7 @@ namespace Infra.UI
                 foreach (object model in Data)
                 {
                     // 275 twentieths of a point, which makes a 13.75-point data row.
-                    Row newRow = sheet.CreateRow(rowNumber++);
+                    IRow newRow = sheet.CreateRow(rowNumber++);
                     newRow.Height = 275;
 
                     if (t == null)
@@ -381,8 +381,8 @@ namespace Infra.UI
         /// <param name="format">DataFormat</param>
         /// <param name="cellIndex">int</param>
         /// <param name="row">Row</param>
-        private void WriteCell(object cellValue, ref Cell currentCell, ref DataFormat format, ref CellStyle dateStyle,
-                                int cellIndex, Row row, PropertyInfo info)
+        private void WriteCell(object cellValue, ref ICell currentCell, ref IDataFormat format, ref ICellStyle dateStyle,
+                                int cellIndex, IRow row, PropertyInfo info)
         {
             //create cell at column location
             currentCell = row.CreateCell(cellIndex);
@@ -418,21 +418,21 @@ namespace Infra.UI
             else if (info.PropertyType == typeof(Int32) ||
                     info.PropertyType == typeof(Int64))
             {
-                currentCell.SetCellType(CellType.NUMERIC);
+                currentCell.SetCellType(CellType.Numeric);
                 // Int32 and Int64 become doubles, so Int64 values beyond 2^53 lose precision.
                 currentCell.SetCellValue(Convert.ToDouble(cellValue, CultureInfo.InvariantCulture));
             }
             else if (info.PropertyType == typeof(Double) ||
-                    info.PropertyType == typeof(Decimal))
+                    info.PropertyType == typeof(System.Decimal))
             {
-                currentCell.SetCellType(CellType.NUMERIC);
+                currentCell.SetCellType(CellType.Numeric);
                 // Decimal values are converted to double as well and can lose digits beyond double
                 // precision.
                 currentCell.SetCellValue(Convert.ToDouble(cellValue, CultureInfo.InvariantCulture));
             }
             else
             {
-                currentCell.SetCellType(CellType.STRING);
+                currentCell.SetCellType(CellType.String);
                 // All other types, including nullable numbers and dates, bool and short, are
                 // written as invariant-culture text, for example True for a bool.
                 currentCell.SetCellValue(Convert.ToString(cellValue, CultureInfo.InvariantCulture));
@@ -444,13 +444,13 @@ namespace Infra.UI
         /// </summary>
         /// <param name="cell"></param>
         /// <param name="value"></param>
-        private void WriteDateCell(Cell cell, DateTime value)
+        private void WriteDateCell(ICell cell, DateTime value)
         { 
             // create new 'format' instance
-            DataFormat format = workbook.CreateDataFormat();
+            IDataFormat format = workbook.CreateDataFormat();
 
             // create new CellStyle for DateFormatting (data)
-            CellStyle dateDataStyle = workbook.CreateCellStyle();
+            ICellStyle dateDataStyle = workbook.CreateCellStyle();
             // Unlike WriteCell, this creates a fresh format and style on each call and copies no
             // borders from the default style.
             dateDataStyle.DataFormat = format.GetFormat(Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern);

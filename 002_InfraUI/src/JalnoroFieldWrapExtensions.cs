@@ -13,7 +13,7 @@ namespace Infra.UI
         /// <param name="labelForElementId">The field id.</param>
         /// <param name="htmlAttributes">The HTML attributes.</param>
         /// <returns></returns>
-        public static JalnoroFieldWrap BeginJalnoroFieldWrap(this HtmlHelper htmlHelper, string labelText, string labelForElementId, object htmlAttributes)
+        public static StarnetFieldWrap BeginJalnoroFieldWrap(this HtmlHelper htmlHelper, string labelText, string labelForElementId, object htmlAttributes)
         {
             return htmlHelper.JalnoroFieldWrapHelper(labelText, labelForElementId, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes), requiredOnLabel: false, requiredOnField: false, requiredOnFieldPadding: false, labelOrientation: LabelOrientation.Top);
         }
@@ -29,7 +29,7 @@ namespace Infra.UI
         /// <param name="requiredOnField">if set to <c>true</c> [required on field].</param>
         /// <param name="requiredOnFieldPadding">if set to <c>true</c> [required on field padding].</param>
         /// <returns></returns>
-        public static JalnoroFieldWrap BeginJalnoroFieldWrap(this HtmlHelper htmlHelper, string labelText, string labelForElementId, object htmlAttributes, bool requiredOnLabel, bool requiredOnField, bool requiredOnFieldPadding = false)
+        public static StarnetFieldWrap BeginJalnoroFieldWrap(this HtmlHelper htmlHelper, string labelText, string labelForElementId, object htmlAttributes, bool requiredOnLabel, bool requiredOnField, bool requiredOnFieldPadding = false)
         {
             return htmlHelper.JalnoroFieldWrapHelper(labelText, labelForElementId, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes), requiredOnLabel, requiredOnField, requiredOnFieldPadding, LabelOrientation.Top);
         }
@@ -43,7 +43,7 @@ namespace Infra.UI
         /// <param name="htmlAttributes">The HTML attributes.</param>
         /// <param name="labelOrientation">The label orientation.</param>
         /// <returns></returns>
-        public static JalnoroFieldWrap BeginJalnoroFieldWrap(this HtmlHelper htmlHelper, string labelText, string labelForElementId, object htmlAttributes, LabelOrientation labelOrientation)
+        public static StarnetFieldWrap BeginJalnoroFieldWrap(this HtmlHelper htmlHelper, string labelText, string labelForElementId, object htmlAttributes, LabelOrientation labelOrientation)
         {
             return htmlHelper.JalnoroFieldWrapHelper(labelText, labelForElementId, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes), requiredOnLabel: false, requiredOnField: false, requiredOnFieldPadding: false, labelOrientation: labelOrientation);
         }
@@ -58,7 +58,7 @@ namespace Infra.UI
         }
 
         /// <summary>
-        /// JalnoroFieldWrap Helper
+        /// StarnetFieldWrap Helper
         /// </summary>
         /// <param name="htmlHelper">The HTML helper.</param>
         /// <param name="labelText">The label text.</param>
@@ -69,7 +69,7 @@ namespace Infra.UI
         /// <param name="requiredOnFieldPadding">if set to <c>true</c> [required on field padding].</param>
         /// <param name="labelOrientation">The label orientation.</param>
         /// <returns></returns>
-        private static JalnoroFieldWrap JalnoroFieldWrapHelper(this HtmlHelper htmlHelper, string labelText, string labelForElementId, IDictionary<string, object> htmlAttributes, bool requiredOnLabel, bool requiredOnField, bool requiredOnFieldPadding, LabelOrientation labelOrientation)
+        private static StarnetFieldWrap JalnoroFieldWrapHelper(this HtmlHelper htmlHelper, string labelText, string labelForElementId, IDictionary<string, object> htmlAttributes, bool requiredOnLabel, bool requiredOnField, bool requiredOnFieldPadding, LabelOrientation labelOrientation)
         {
             var divTag = new TagBuilder("div");
             divTag.MergeAttributes(htmlAttributes);
@@ -115,7 +115,7 @@ namespace Infra.UI
                 htmlHelper.ViewContext.Writer.Write(requiredTag.ToString(TagRenderMode.SelfClosing));
             }
 
-            return new JalnoroFieldWrap(htmlHelper.ViewContext);
+            return new StarnetFieldWrap(htmlHelper.ViewContext);
         }
     }
 }

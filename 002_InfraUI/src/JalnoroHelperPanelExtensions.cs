@@ -126,7 +126,7 @@ namespace Infra.UI
             
             if (!menu)
             {
-                htmlHelper.BeginJalnoroPanelHeader(title);
+                JalnoroPanelHeaderExtensions.BeginJalnoroPanelHeader(htmlHelper.ViewContext.Writer, false, title);
                 htmlHelper.EndJalnoroPanelHeader();
             }
            

@@ -12,7 +12,6 @@ using Microsoft.Practices.Unity.Configuration;
 using Microsoft.Practices.Unity;
 using AutoMapper;
 using Infra.Helper.Common;
-using Starnet.Lib.LibCacheCommon;
 using Infra.Helper.Error;
 
 namespace Infra.UI

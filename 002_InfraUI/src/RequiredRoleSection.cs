@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Security.Principal;
 
-using Infra.Helper.Security;
 using System.Web.Mvc;
 
 namespace Infra.UI

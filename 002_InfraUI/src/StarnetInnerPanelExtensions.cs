@@ -2,10 +2,9 @@
  * Opens a div with class inner_panel and writes its start tag to the view writer. Unless
  * startTagOnly is set, it then writes a complete header (title always shown) and opens a panel
  * body through StarnetInnerPanelBodyExtensions, passing shipWaterMark on. It returns a
- * StarnetInnerPanel built from the ViewContext and the startTagOnly flag. EndStarnetInnerPanel
+ * JalnoroInnerPanel built from the ViewContext and the startTagOnly flag. EndStarnetInnerPanel
  * writes one closing tag for the outer div.
  */
-using Starnet.Framework;
 using System.Collections.Generic;
 using System.Web.Mvc;
 
@@ -13,18 +12,18 @@ namespace Infra.UI
 {
     public static class StarnetInnerPanelExtensions
     {
-        public static StarnetInnerPanel BeginStarnetInnerPanel(this HtmlHelper htmlHelper, bool startTagOnly, string title = null, bool shipWaterMark = false)
+        public static JalnoroInnerPanel BeginStarnetInnerPanel(this HtmlHelper htmlHelper, bool startTagOnly, string title = null, bool shipWaterMark = false)
         {
             // An empty dictionary means no extra attributes.
             return StarnetInnerPanelHelper(htmlHelper, startTagOnly, title, new System.Web.Routing.RouteValueDictionary(), shipWaterMark);
         }
 
-        public static StarnetInnerPanel BeginStarnetInnerPanel(this HtmlHelper htmlHelper, bool startTagOnly, object htmlAttributes, string title = null, bool shipWaterMark = false)
+        public static JalnoroInnerPanel BeginStarnetInnerPanel(this HtmlHelper htmlHelper, bool startTagOnly, object htmlAttributes, string title = null, bool shipWaterMark = false)
         {
             return StarnetInnerPanelHelper(htmlHelper, startTagOnly, title, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes), shipWaterMark);
         }
 
-        private static StarnetInnerPanel StarnetInnerPanelHelper(this HtmlHelper htmlHelper, bool startTagOnly, string title, IDictionary<string, object> htmlAttributes, bool shipWaterMark)
+        private static JalnoroInnerPanel StarnetInnerPanelHelper(this HtmlHelper htmlHelper, bool startTagOnly, string title, IDictionary<string, object> htmlAttributes, bool shipWaterMark)
         {
             var divBuilder = new TagBuilder("div");
             divBuilder.AddCssClass("inner_panel");
@@ -38,9 +37,9 @@ namespace Infra.UI
                 StarnetInnerPanelHeaderExtensions.BeginStarnetInnerPanelHeader(htmlHelper.ViewContext.Writer, title);
                 StarnetInnerPanelHeaderExtensions.EndStarnetInnerPanelHeader(htmlHelper.ViewContext.Writer);
 
-                StarnetInnerPanelBodyExtensions.BeginStarnetInnerPanelBody(htmlHelper.ViewContext.Writer, shipWaterMark);
+                JalnoroInnerPanelBodyExtensions.BeginJalnoroInnerPanelBody(htmlHelper.ViewContext.Writer, shipWaterMark);
             }
-            return new StarnetInnerPanel(htmlHelper.ViewContext, startTagOnly);
+            return new JalnoroInnerPanel(htmlHelper.ViewContext, startTagOnly);
         }
 
         /// <summary>

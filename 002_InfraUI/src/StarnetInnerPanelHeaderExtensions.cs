@@ -2,11 +2,10 @@
  * Writes a panel header: a div with class inner_panel_hd and, when showTitle is set, an h4 holding
  * the encoded title. The End methods close that div and add two empty divider divs,
  * inner_panel_divider1 and inner_panel_divider2. The HtmlHelper forms write to the view's writer,
- * and the helper form of Begin returns a StarnetInnerPanelHeader holding the ViewContext. The
+ * and the helper form of Begin returns a JalnoroInnerPanelHeader holding the ViewContext. The
  * TextWriter forms let StarnetInnerPanelExtensions write a complete header to any writer. Begin
  * must run before End or the closing tag is unbalanced.
  */
-using Starnet.Framework;
 using System.Web.Mvc;
 using System.IO;
 
@@ -18,7 +17,7 @@ namespace Infra.UI
         /// showTitle false leaves out the h4 entirely; showTitle true with a null or empty title
         /// writes an empty h4.
         /// </summary>
-        public static StarnetInnerPanelHeader BeginStarnetInnerPanelHeader(this HtmlHelper htmlHelper, string title = null ,bool showTitle = true)
+        public static JalnoroInnerPanelHeader BeginStarnetInnerPanelHeader(this HtmlHelper htmlHelper, string title = null ,bool showTitle = true)
         {
             return StarnetInnerPanelHeaderHelper(htmlHelper, title, showTitle);
         }
@@ -28,14 +27,14 @@ namespace Infra.UI
             StarnetInnerPanelHeaderHelper(writer, title,true);
         }
 
-        private static StarnetInnerPanelHeader StarnetInnerPanelHeaderHelper(this HtmlHelper htmlHelper, string title, bool showTitle)
+        private static JalnoroInnerPanelHeader StarnetInnerPanelHeaderHelper(this HtmlHelper htmlHelper, string title, bool showTitle)
         {
             var viewContext = htmlHelper.ViewContext;
             var writer = viewContext.Writer;
 
             WriteStarnetInnerPanelHeaderTag(writer,title, showTitle);
 
-            return new StarnetInnerPanelHeader(viewContext);
+            return new JalnoroInnerPanelHeader(viewContext);
         }
 
         private static void StarnetInnerPanelHeaderHelper(TextWriter writer, string title, bool showTitle)

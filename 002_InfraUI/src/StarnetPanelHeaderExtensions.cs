@@ -2,7 +2,7 @@
  * Writes the header of a collapsible panel into a view. The begin methods write an opening div
  * with class panel_hd, an optional h3 title and an optional expand/collapse link, and they leave
  * that div open; EndStarnetPanelHeader closes it and adds an empty panel_divider div. The
- * HtmlHelper path writes to the view context's writer and returns a StarnetPanelHeader for that
+ * HtmlHelper path writes to the view context's writer and returns a JalnoroPanelHeader for that
  * context. The TextWriter path returns nothing and must be closed with the TextWriter overload of
  * EndStarnetPanelHeader. Both paths share WriteStarnetPanelHeaderTag, so the markup is the same.
  */
@@ -26,7 +26,7 @@ namespace Infra.UI
         /// <param name="collapsible">if panel is collapsible</param>
         /// <param name="collapsed">if panel already collapsed</param>
         /// <returns>StarnetPanelHeader</returns>
-        public static StarnetPanelHeader BeginStarnetPanelHeader(
+        public static JalnoroPanelHeader BeginStarnetPanelHeader(
             this HtmlHelper htmlHelper,
             string title = null,
             bool showTitle = true,
@@ -65,7 +65,7 @@ namespace Infra.UI
         /// <param name="collapsible"></param>
         /// <param name="collapsed"></param>
         /// <returns></returns>
-        private static StarnetPanelHeader StarnetPanelHeaderHelper(
+        private static JalnoroPanelHeader StarnetPanelHeaderHelper(
             this HtmlHelper htmlHelper,
             string title,
             bool showTitle,
@@ -77,7 +77,7 @@ namespace Infra.UI
             TextWriter writer = htmlHelper.ViewContext.Writer;
             WriteStarnetPanelHeaderTag(writer, title, showTitle, collapsible, collapsed);
 
-            return new StarnetPanelHeader(htmlHelper.ViewContext);
+            return new JalnoroPanelHeader(htmlHelper.ViewContext);
         }
 
         /// <summary>

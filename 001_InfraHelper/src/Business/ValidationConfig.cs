@@ -5,6 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Validation;
 using Microsoft.Practices.EnterpriseLibrary.Validation.Configuration;
 using System.IO;
 using Infra.Helper.Common;
+using Infra.Helper.Error;
 
 namespace Infra.Helper.Business
 {

@@ -59,7 +59,7 @@ namespace Infra.Helper.Cache
                     else
                     {
                         //take the data from the DB
-                        qr = CacheItemConfig.DalObject.ReadAll();
+                        qr = ((Infra.Helper.Behavior.IDataReadAll<T>)CacheItemConfig.DalObject).ReadAll();
                         // save the value in the cache
                         CacheManager.Insert(CacheItemConfig.CacheName, qr.QueryData, CacheItemConfig.FileDependencyPath);
                     }
@@ -68,7 +68,7 @@ namespace Infra.Helper.Cache
                 else
                 {
                     //take the data from the DB
-                    qr = CacheItemConfig.DalObject.ReadAll();
+                    qr = ((Infra.Helper.Behavior.IDataReadAll<T>)CacheItemConfig.DalObject).ReadAll();
                 }
 
             }

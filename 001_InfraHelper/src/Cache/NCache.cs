@@ -20,7 +20,7 @@ namespace Infra.Helper.Cache
 
         static NCache()
         {
-            objCache = null;
+            objCache = Alachisoft.NCache.Web.Caching.NCache.InitializeCache(ConfigManager.GetCacheName);
         }
 
         #endregion

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Caching;
 using Infra.Helper.Common;
+using AppContext = Infra.Helper.Common.AppContext;
 using Infra.Helper.Log;
 
 namespace Infra.Helper.Cache
@@ -33,7 +34,7 @@ namespace Infra.Helper.Cache
         public void Insert(string strKey, object objData, string strFileNameWithPath)
         {
             CacheDependency objCacheDependency = new CacheDependency(strFileNameWithPath);
-            HttpRuntime.Cache.Insert(strKey, objData, objCacheDependency, Cache.NoAbsoluteExpiration,
+            HttpRuntime.Cache.Insert(strKey, objData, objCacheDependency, System.Web.Caching.Cache.NoAbsoluteExpiration,
                                 new TimeSpan(6, 0, 0), CacheItemPriority.NotRemovable, // never remove 
                                 OnRemove);
 
@@ -47,7 +48,7 @@ namespace Infra.Helper.Cache
         /// <param name="objCacheDependency"></param>
         public void Insert(string strKey, object objData, AppCacheDependency objCacheDependency)
         {
-            HttpRuntime.Cache.Insert(strKey, objData, objCacheDependency, Cache.NoAbsoluteExpiration,
+            HttpRuntime.Cache.Insert(strKey, objData, objCacheDependency, System.Web.Caching.Cache.NoAbsoluteExpiration,
                                 new TimeSpan(6, 0, 0), CacheItemPriority.NotRemovable, // never remove 
                                 OnRemove);
         }
@@ -88,12 +89,32 @@ namespace Infra.Helper.Cache
         /// <param name="objData"></param>
         public void Insert(string strKey, object objData)
         {
-            HttpRuntime.Cache.Insert(strKey, objData, null, Cache.NoAbsoluteExpiration,
+            HttpRuntime.Cache.Insert(strKey, objData, null, System.Web.Caching.Cache.NoAbsoluteExpiration,
                               new TimeSpan(6, 0, 0), CacheItemPriority.NotRemovable, // never remove  
                               OnRemove);
 
         }
 
+
+        public System.Collections.IDictionary GetBulk(string[] keys)
+        {
+            throw new Infra.Helper.Error.BaseException("GetBulk operation not supported");
+        }
+
+        public System.Collections.ArrayList GetGroupKeys(string groupName, string subGroupName)
+        {
+            throw new Infra.Helper.Error.BaseException("GetGroupKeys operation not supported");
+        }
+
+        public System.Collections.ICollection Search(string oqlQuery, System.Collections.IDictionary keys)
+        {
+            throw new Infra.Helper.Error.BaseException("Search operation not supported");
+        }
+
+        public System.Collections.IDictionary SearchEntries(string oqlQuery, System.Collections.IDictionary keysAndValues)
+        {
+            throw new Infra.Helper.Error.BaseException("SearchEntries operation not supported");
+        }
 
         /// <summary>
         /// CacheCallBack

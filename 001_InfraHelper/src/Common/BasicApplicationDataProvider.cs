@@ -21,6 +21,7 @@ namespace Infra.Helper.Common
                 {
                     if (!string.IsNullOrEmpty(_providername))
                     {
+                        _provider = DIContainer.ResolveObject<IApplicationData<T>>(_providername);
                     }
                 }
 

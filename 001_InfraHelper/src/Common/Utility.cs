@@ -19,7 +19,6 @@ using System.Globalization;
 using Infra.Helper.Log;
 using System.Linq.Dynamic;
 using System.Web.Script.Serialization;
-using Infra.Helper.Interface;
 using Oracle.DataAccess.Client;
 using Infra.Helper.DataAccess;
 using Infra.Helper.Error;
@@ -392,10 +391,10 @@ namespace Infra.Helper.Common
             bool convertRecCount = false;
             while (objDataReader.Read())
             {
-                if (convertRecCount)
+                if (!convertRecCount)
                 {
-                    if (objDataReader.GetSchemaTable().Columns.Contains(RecCountColumName))
-                        recordCount = Convert.ToInt32(objDataReader["total_rec"], CultureInfo.InvariantCulture);
+                    if (Enumerable.Range(0, objDataReader.FieldCount).Any(i => objDataReader.GetName(i).Equals(RecCountColumName, StringComparison.OrdinalIgnoreCase)))
+                        recordCount = Convert.ToInt32(objDataReader[RecCountColumName], CultureInfo.InvariantCulture);
                     convertRecCount = true;
                 }
                 T entity = objDataReader.CopyFrmReaderToBO<T>();

@@ -6,6 +6,7 @@ namespace Infra.Helper.DataAccess
     using System.Linq;
     using Infra.Helper.Cache;
     using Infra.Helper.Common;
+    using AppContext = Infra.Helper.Common.AppContext;
     using Infra.Helper.Error;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Oracle.DataAccess.Client;

@@ -28,49 +28,8 @@ namespace Infra.Helper.Error
 	/// <seealso cref="Infra.Helper.Error.UIException"/>  
 	/// <seealso cref="Infra.Helper.Error.ServiceException"/>  
 	/// <seealso cref="System.Xml.Serialization.XmlElement"/>  
-	[Serializable()]
-	public class BaseException : Exception
+	public partial class BaseException
 	{
-		/// <summary>
-		/// Initializes a new instance of the BaseException class.
-		/// </summary>
-		public BaseException()
-		{
-		}
-
-		/// <summary>
-		/// Initializes a new instance of the BaseException class with the specified 
-		/// Error Code and Message.
-		/// </summary>
-		/// <param name="errorcode">The Error Code of the Exception</param>
-		/// <param name="message">The Message of the Exception</param>
-		public BaseException(string errorcode, string message) : this(message)
-		{
-
-			// Set the debug statement to get more information about the exception raised
-			base.Source = GetSource();
-		}
-
-		/// <summary>
-		/// Initializes a new instance of the BaseException class with the specified 
-		/// Message.
-		/// </summary>
-		/// <param name="message">The Message of the Exception</param>
-		public BaseException(string message) : base(message)
-		{}
-
-		/// <summary>
-		/// Initializes a new instance of the BaseException class with the specified 
-		/// Message and an Inner Exception.
-		/// </summary>
-		/// <param name="message">The Message of the Exception</param>
-		/// <param name="innerException">The Inner Exception</param>
-		public BaseException(string message, System.Exception innerException) : base(message, innerException)
-        {
-            
-
-        }
-
         /// <summary>
         /// GetSource
         /// </summary>
@@ -82,17 +41,6 @@ namespace Infra.Helper.Error
             return strErrorSrc;
         }
 
-
-		/// <summary>
-		///  Initializes a new instance of the System.Exception class with serialized data.
-		/// </summary>
-		/// <param name="info"></param>
-		/// <param name="context"></param>
-		protected BaseException(SerializationInfo info, StreamingContext context)
-			: base(info, context)
-		{
-			// info != null is validated by the base class
-		}
 
 		/// <summary>
 		/// Gets the object data as <see cref="SerializationInfo"/> and <see cref="StreamingContext"/>

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace Infra.Helper.Error
 {
     [Serializable()]
-    public class BaseException : Exception
+    public partial class BaseException : Exception
     {
         public String ErrorCode
         {

@@ -50,7 +50,7 @@ namespace Infra.Helper.Lock
         /// </summary>
         public static EntityCollection<LockRecord> IsLock(EntityCollection<LockRecord> LockRecord)
         {
-            return ((IMultipleLock)objLock).ReleaseLock(LockRecord);
+            return ((IMultipleLock)objLock).CheckLock(LockRecord);
             
         }
 

@@ -1,5 +1,6 @@
 using System;
 using Infra.Helper.Common;
+using AppContext = Infra.Helper.Common.AppContext;
 using Jalnoro.Lib.LibSecurity;
 
 namespace Infra.Helper.Lock

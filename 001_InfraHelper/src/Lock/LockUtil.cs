@@ -70,7 +70,7 @@ namespace Infra.Helper.Lock
             EntityCollection<LockReference> objLockRefPkg = objLockRef.Filter(m => (m.ProgramUid.Equals(ProgramId)));
             string strPkgName = string.Empty;
             //1 is reserved for Common Lock
-            if (objLockRefPkg == null) strPkgName = "PKG_LOCK.LockCommon";
+            if (objLockRefPkg.Count == 0) strPkgName = "PKG_LOCK.LockCommon";
             else if (ProgramId == 1) strPkgName = "PKG_LOCK.LockCommon";
             else strPkgName = objLockRefPkg[0].PkgName;
 

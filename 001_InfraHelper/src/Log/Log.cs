@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Infra.Helper.Common;
+using AppContext = Infra.Helper.Common.AppContext;
 
 namespace Infra.Helper.Log
 {

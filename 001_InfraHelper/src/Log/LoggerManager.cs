@@ -9,6 +9,7 @@ using System.Diagnostics;
 using Infra.Helper.Error;
 using System.Globalization;
 using Infra.Helper.Common;
+using AppContext = Infra.Helper.Common.AppContext;
 
 
 #endregion

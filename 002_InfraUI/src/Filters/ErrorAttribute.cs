@@ -83,7 +83,7 @@ namespace Infra.UI.Filters
                 throw new ErrorAttributeException() { ErrorAttribute = this, 
                                                       ValidationContext = validationContext };
 
-            IErrorValidator validator = DIContainer.ResolveObject<IErrorValidator>(this.ValidatorKey);
+            Validators.IErrorValidator validator = DIContainer.ResolveObject<Validators.IErrorValidator>(this.ValidatorKey);
             if (validator == null)
                 throw new ErrorAttributeException() { ErrorAttribute = this, 
                                                       ValidationContext = validationContext };

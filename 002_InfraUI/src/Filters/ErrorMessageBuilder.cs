@@ -7,8 +7,6 @@ namespace Infra.UI.Filters
     using Infra.Helper;
     using Infra.Helper.Common;
     using Infra.Helper.Error;
-    using Infra.Helper.Logger;
-    using Infra.Helper.SiteConfiguration;
 
     /// <summary>
     /// Error message builder
@@ -69,7 +67,7 @@ namespace Infra.UI.Filters
         /// <returns>String</returns>
         public static string ConstructMessage(int errorid, string substituteA = "", string substituteB = "", string substituteC = "")
         {
-            var errorMessageProvider = Common.DIContainer.ResolveObject<IErrorMessageProvider>();
+            var errorMessageProvider = DIContainer.ResolveObject<IErrorMessageProvider>();
             if (errorMessageProvider == null)
             {
                 throw new BaseException("IErrorMessageProvider not defined");

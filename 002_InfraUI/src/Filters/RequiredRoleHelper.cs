@@ -4,6 +4,7 @@
  * is returned unchanged.
  */
 using Infra.Helper.Common;
+using Infra.UI.Filters.Standard.ClientSide;
 using System;
 using System.Linq;
 using System.Web;

@@ -1,0 +1,9 @@
+namespace Infra.Helper.Sequence
+{
+    /// <summary>
+    /// An object whose UID properties SequenceUtil fills
+    /// </summary>
+    public interface ISequence
+    {
+    }
+}
