@@ -1,0 +1,36 @@
+using System.Configuration;
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Unity;
+using Xunit;
+
+// The libraries keep process-wide state (service locator, settings, session, HttpContext).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Infra.Tests
+{
+    /// <summary>
+    /// What a host sets up for the libraries: settings and the container behind DIContainer.
+    /// </summary>
+    public static class TestSupport
+    {
+        public static void SetAppSetting(string key, string value)
+        {
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = System.AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove(key);
+            if (value != null)
+            {
+                config.AppSettings.Settings.Add(key, value);
+            }
+            config.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+        }
+
+        public static UnityContainer NewContainer()
+        {
+            var container = new UnityContainer();
+            ServiceLocator.SetLocatorProvider(() => new UnityServiceLocator(container));
+            return container;
+        }
+    }
+}
