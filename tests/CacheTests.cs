@@ -38,12 +38,17 @@ namespace Infra.Tests
             Isolated.Run(() =>
             {
                 Provide<WebCache>();
+                LoggingTests.RecordingListener listener = new LoggingTests.RecordingListener();
+                System.Diagnostics.Trace.Listeners.Add(listener);
                 CacheManager.Insert("H3.web", "one");
                 Assert.True(CacheManager.IsValidCache("H3.web"));
                 Assert.Equal("one", CacheManager.GetData("H3.web"));
                 CacheManager.Remove("H3.web");
                 Assert.False(CacheManager.IsValidCache("H3.web"));
                 Assert.Null(CacheManager.GetData("H3.web"));
+                // the removal is logged under the runtime's own context, not a request's
+                Assert.Equal("H3.web REMOVED", listener.Entries[0].Title);
+                Assert.Equal("-1", listener.Entries[0].ExtendedProperties["Program"]);
 
                 string file = Path.GetTempFileName();
                 try

@@ -17,7 +17,7 @@ namespace Infra.Tests
     public class LoggingTests
     {
         /// <summary>A trace listener as a site's config would name; keeps the log entries it receives.</summary>
-        private sealed class RecordingListener : TraceListener
+        internal sealed class RecordingListener : TraceListener
         {
             public readonly List<LogEntry> Entries = new List<LogEntry>();
             public override void Write(string message) { }

@@ -126,7 +126,7 @@ namespace Infra.Helper.Cache
         {
             AppContext context = new AppContext("-1", "-1", ".NETRUNTIME");
 
-            LoggerManager.LogWarning(Key + " REMOVED", ItemRemoved.ToString());
+            LoggerManager.LogWarning(Key + " REMOVED", ItemRemoved.ToString(), context);
 
 
         }
