@@ -1,6 +1,9 @@
 using System;
+using System.Data;
 using Oracle.DataAccess.Types;
 using Oracle.DataAccess.Client;
+using Infra.Helper.Common;
+using Infra.Helper.DataAccess;
 
 namespace Infra.Helper.Lock
 {
@@ -135,4 +138,80 @@ namespace Infra.Helper.Lock
 
     }
     
+    /// <summary>
+    /// LockRepository: checks, acquires and releases record locks through the lock package of the record's program
+    /// (program uid in LockRecord.Program, else the COMMON program of the lock reference file)
+    /// </summary>
+    public class LockRepository : ILock, ISingleLock, IMultipleLock
+    {
+        public LockRecord CheckLock(LockRecord LockRecord)
+        {
+            return CallLock("CHECK", LockRecord);
+        }
+
+        public LockRecord AcquireLock(LockRecord LockRecord)
+        {
+            return CallLock("ACQUIRE", LockRecord);
+        }
+
+        public LockRecord ReleaseLock(LockRecord LockRecord)
+        {
+            return CallLock("RELEASE", LockRecord);
+        }
+
+        public EntityCollection<LockRecord> CheckLock(EntityCollection<LockRecord> LockRecord)
+        {
+            return CallLock("CHECK", LockRecord);
+        }
+
+        public EntityCollection<LockRecord> AccuireLock(EntityCollection<LockRecord> LockRecord)
+        {
+            return CallLock("ACQUIRE", LockRecord);
+        }
+
+        public EntityCollection<LockRecord> ReleaseLock(EntityCollection<LockRecord> LockRecord)
+        {
+            return CallLock("RELEASE", LockRecord);
+        }
+
+        private static EntityCollection<LockRecord> CallLock(string Action, EntityCollection<LockRecord> LockRecords)
+        {
+            EntityCollection<LockRecord> objResults = new EntityCollection<LockRecord>();
+            foreach (LockRecord objLockRecord in LockRecords)
+                objResults.Add(CallLock(Action, objLockRecord));
+            return objResults;
+        }
+
+        /// <summary>
+        /// Answers with the holder of the lock, or the error code and message when another user holds it
+        /// </summary>
+        private static LockRecord CallLock(string Action, LockRecord LockRecord)
+        {
+            long lngProgramId;
+            if (!long.TryParse(LockRecord.Program, out lngProgramId))
+                lngProgramId = LockUtil.ReadDefaultProgramId;
+
+            EntityCollection<IDBParam> objList = new EntityCollection<IDBParam>();
+            objList.Add(new DBParam("p_action", Action, DbType.String));
+            objList.Add(new DBParam("p_lock_obj", new TYPE_LOCK_OBJMAPPER(LockRecord), "TYPE_LOCK_OBJ"));
+            objList.Add(new DBParam("p_elapsed_time", LockUtil.ReadElapsedTime(lngProgramId), DbType.Int32));
+            objList.Add(new DBParam("p_ref_cursor", DBParamType.RefCursor));
+
+            LockRecord objResult;
+            using (IDataReader reader = DBFacade.Oracle().ExecuteReader(LockUtil.ReadPkgName(lngProgramId), objList))
+            {
+                reader.Read();
+                if (reader["err_code"] is DBNull)
+                    objResult = new LockRecord(reader["lock_uid"] as long?, reader["lock_by"] as string, reader["process_typ"] as string,
+                                               reader["agent_uid"] as long?, reader["session_uid"] as long?, reader["program"] as string,
+                                               reader["client_ip"] as string, null, null);
+                else
+                    objResult = new LockRecord(reader["err_code"].ToString(), reader["err_msg"].ToString());
+            }
+
+            objResult.TableName = LockRecord.TableName;
+            objResult.RowId = LockRecord.RowId;
+            return objResult;
+        }
+    }
 }
