@@ -1,4 +1,5 @@
 using System.Configuration;
+using System.Reflection;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Xunit;
@@ -24,6 +25,9 @@ namespace Infra.Tests
             }
             config.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
+            // Mono's RefreshSection keeps the configuration it read first: drop it so the next read loads the file.
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
         }
 
         public static UnityContainer NewContainer()
