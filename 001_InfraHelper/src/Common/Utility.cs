@@ -1042,7 +1042,7 @@ namespace Infra.Helper.Common
                                 (System.Linq.Expressions.BinaryExpression)input.Body;
 
             //Condition on the properties
-            if (typeof(System.Linq.Expressions.MethodCallExpression) != firstPhraseExpr.Left.GetType())
+            if (!(firstPhraseExpr.Left is System.Linq.Expressions.MethodCallExpression))
             {
                 var left = (System.Linq.Expressions.MemberExpression)firstPhraseExpr.Left;
 
