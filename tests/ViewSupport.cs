@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -28,9 +29,15 @@ namespace Infra.Tests
 
         public static HtmlHelper<TModel> NewHtmlHelper<TModel>(StringWriter writer, TModel model = default(TModel))
         {
-            var request = new HttpRequest("", "http://localhost/Home/Index", "");
-            HttpContext.Current = new HttpContext(request, new HttpResponse(writer));
-            var httpContext = new HttpContextWrapper(HttpContext.Current);
+            // A worker request gives the application path "/" that "~/" urls need. HttpContext.Current stays
+            // unset: while it is set, Mono reads configuration as a hosted site's, not from App.config.
+            var workerRequest = new System.Web.Hosting.SimpleWorkerRequest("/", System.AppDomain.CurrentDomain.BaseDirectory, "Home/Index", "", writer);
+            var httpContext = new HttpContextWrapper(new HttpContext(workerRequest));
+            // The first HttpContext makes Mono's System.Web swap the configuration system for a hosted
+            // site's, which does not read App.config: put a client one back.
+            var manager = typeof(System.Configuration.ConfigurationManager);
+            var client = System.Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true);
+            manager.GetMethod("ChangeConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { client });
             var routeData = new RouteData();
             routeData.Values["controller"] = "Home";
             routeData.Values["action"] = "Index";
