@@ -1,9 +1,9 @@
 /*
  * Writes a panel header: a div with class panel_header holding an icon link and, on the TextWriter
- * path, an h2 title. Ending the header adds a divider. The HtmlHelper overload writes the header
- * up to and including its closing tag and returns a JalnoroPanelHeader. The TextWriter overload,
- * used by JalnoroPanelExtensions, writes the same kind of header and returns nothing.
- * EndJalnoroPanelHeader writes a closing div followed by the panel_divider.
+ * path, an h2 title. Ending the header adds a divider. The HtmlHelper overload leaves the header
+ * open and returns a JalnoroPanelHeader that closes it. The TextWriter overload, used by
+ * JalnoroPanelExtensions, writes the same kind of header and returns nothing.
+ * EndJalnoroPanelHeader writes the header's closing div followed by the panel_divider.
  */
 using System.Collections.Generic;
 using System.IO;
@@ -42,9 +42,6 @@ namespace Infra.UI
             else
                 htmlHelper.ViewContext.Writer.Write("<img src=\"" + ((string)htmlHelper.ViewContext.RouteData.Values["Action"] == "Home".ToString() ? "Common/Content/MvcSite/images/minus.gif" : "../Common/Content/MvcSite/images/minus.gif") + "\" alt=\"\" title=\"Collapse this panel\" />");
             htmlHelper.ViewContext.Writer.Write("</a>");
-            // The header div is closed right after the icon, so content written later does not
-            // land inside it.
-            htmlHelper.ViewContext.Writer.Write(tagBuilder.ToString(TagRenderMode.EndTag));
 
 
             return new JalnoroPanelHeader(htmlHelper.ViewContext);
@@ -66,8 +63,6 @@ namespace Infra.UI
             // A null title writes no heading, but an empty string still writes an empty h2.
             if (title != null)
                 writer.Write("<h2>" + title + "</h2>");
-
-            writer.Write(tagBuilder.ToString(TagRenderMode.EndTag));
         }
 
 

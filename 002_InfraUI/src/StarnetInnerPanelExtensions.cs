@@ -1,7 +1,7 @@
 /*
  * Opens a div with class inner_panel and writes its start tag to the view writer. Unless
  * startTagOnly is set, it then writes a complete header (title always shown) and opens a panel
- * body through StarnetInnerPanelBodyExtensions, passing shipWaterMark on. It returns a
+ * body through JalnoroInnerPanelBodyExtensions, passing shipWaterMark on. It returns a
  * JalnoroInnerPanel built from the ViewContext and the startTagOnly flag. EndStarnetInnerPanel
  * writes one closing tag for the outer div.
  */
