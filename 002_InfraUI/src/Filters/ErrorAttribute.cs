@@ -83,7 +83,16 @@ namespace Infra.UI.Filters
                 throw new ErrorAttributeException() { ErrorAttribute = this, 
                                                       ValidationContext = validationContext };
 
-            Validators.IErrorValidator validator = DIContainer.ResolveObject<Validators.IErrorValidator>(this.ValidatorKey);
+            Validators.IErrorValidator validator = null;
+            try
+            {
+                validator = DIContainer.ResolveObject<Validators.IErrorValidator>(this.ValidatorKey);
+            }
+            catch (Microsoft.Practices.ServiceLocation.ActivationException)
+            {
+                // the container throws for a key it has no registration for
+                validator = null;
+            }
             if (validator == null)
                 throw new ErrorAttributeException() { ErrorAttribute = this, 
                                                       ValidationContext = validationContext };
