@@ -276,7 +276,8 @@ namespace Infra.UI
                 // Null when Export was never called, so disposing an unused helper does nothing.
                 if (workbook != null)
                 {
-                    workbook.Dispose();
+                    // NPOI 2.x: Close (its Dispose throws NotImplementedException)
+                    workbook.Close();
                 }
             }
         }

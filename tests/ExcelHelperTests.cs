@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Infra.UI;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using Xunit;
+
+namespace Infra.Tests
+{
+    public class ExcelHelperTests
+    {
+        public class Sale
+        {
+            public string Item { get; set; }
+
+            public int Quantity { get; set; }
+
+            public string Note { get; set; }
+
+            public decimal Price { get; set; }
+        }
+
+        [Fact]
+        public void ExportWritesTitleHeadersAndValuesAsXlsWorkbook()
+        {
+            var header = new HeaderRow(new List<HeaderCell>
+            {
+                new HeaderCell("Item") { CellIndex = 0, CellValue = "Item name" },
+                new HeaderCell("Quantity") { CellIndex = 1, CellValue = "Qty" },
+                new HeaderCell("Price") { CellIndex = 2, CellValue = "Unit price" },
+            });
+            byte[] bytes;
+            using (var excel = new ExcelHelper<Sale> { HeaderRowTemplate = header, RowTitle = "Sales 2020", SheetName = "Sales" })
+            {
+                excel.SetData(new List<Sale> { new Sale { Item = "Pen", Quantity = 3, Note = "n/a", Price = 1.25m }, new Sale { Quantity = 7, Price = 2m } });
+                bytes = excel.Export();
+            }
+
+            var workbook = new HSSFWorkbook(new MemoryStream(bytes));
+            ISheet sheet = workbook.GetSheet("Sales");
+            Assert.Equal("Sales 2020", sheet.GetRow(0).GetCell(0).StringCellValue);
+            Assert.Equal("A1:C1", sheet.GetMergedRegion(0).FormatAsString());
+            Assert.Equal(new[] { "Item name", "Qty", "Unit price" }, sheet.GetRow(1).Cells.Select(c => c.StringCellValue));
+            Assert.Equal("Pen", sheet.GetRow(2).GetCell(0).StringCellValue);
+            Assert.Equal(3, sheet.GetRow(2).GetCell(1).NumericCellValue);
+            Assert.Equal(1.25, sheet.GetRow(2).GetCell(2).NumericCellValue);
+            Assert.Equal("", sheet.GetRow(3).GetCell(0).StringCellValue);
+            Assert.Equal(2, sheet.GetRow(3).GetCell(2).NumericCellValue);
+            Assert.Equal(3, sheet.LastRowNum);
+        }
+    }
+}
