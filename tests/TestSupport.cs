@@ -24,6 +24,10 @@ namespace Infra.Tests
             }
             config.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
+            // Mono's RefreshSection does nothing: drop the configuration it keeps, so the file is read again.
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance;
+            object system = typeof(ConfigurationManager).GetField("configSystem", flags).GetValue(null);
+            system.GetType().GetField("cfg", flags)?.SetValue(system, null);
         }
 
         public static UnityContainer NewContainer()

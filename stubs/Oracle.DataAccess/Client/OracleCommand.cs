@@ -12,6 +12,7 @@
 //   - Every refcursor column (a refcursor OUT parameter) is read with FETCH ALL in the same transaction;
 //     the reader then gives those rows (one result per cursor, in order) and the parameter's Value is the
 //     DataTable. With no refcursor the reader gives the function's own rows (RETURNS SETOF / TABLE).
+// An OracleDependency tied to the command learns the tables the function read (see OracleDependency).
 // CommandType.Text is handed to Npgsql as it is.
 // Everything is read into memory before returning (the reader is a DataTableReader), so no connection or
 // transaction stays open behind a reader that the caller forgets to close.
@@ -75,6 +76,9 @@ namespace Oracle.DataAccess.Client
         }
 
         public override bool DesignTimeVisible { get; set; }
+
+        /// <summary>The change notification tied to this command (OracleDependency), if any.</summary>
+        internal OracleDependency Dependency { get; set; }
 
         public override UpdateRowSource UpdatedRowSource { get; set; }
 
@@ -294,6 +298,11 @@ namespace Oracle.DataAccess.Client
         private Outcome RunFunction(NpgsqlConnection pg)
         {
             bool ownTransaction = this.connection.CurrentTransaction == null;
+            if (this.Dependency != null)
+            {
+                this.Dependency.Arm(this.connection.ConnectionString);
+            }
+
             NpgsqlTransaction tx = ownTransaction ? pg.BeginTransaction() : null;
             try
             {
@@ -331,6 +340,11 @@ namespace Oracle.DataAccess.Client
                 }
 
                 this.AssignOutputs(row, cursors);
+                if (this.Dependency != null)
+                {
+                    this.Dependency.Register(pg);
+                }
+
                 if (ownTransaction)
                 {
                     tx.Commit();
