@@ -13,6 +13,22 @@ namespace Infra.Tests
     /// </summary>
     public static class TestSupport
     {
+        static TestSupport()
+        {
+            ReadConfigAfresh();
+        }
+
+        /// <summary>
+        /// Under Mono RefreshSection reloads nothing, and System.Web once started reads settings from a web.config
+        /// (none here): start System.Web, then read this test configuration file afresh.
+        /// </summary>
+        private static void ReadConfigAfresh()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(System.Web.HttpRuntime).TypeHandle);
+            object system = System.Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true);
+            typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, system);
+        }
+
         public static void SetAppSetting(string key, string value)
         {
             var map = new ExeConfigurationFileMap { ExeConfigFilename = System.AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
@@ -24,6 +40,7 @@ namespace Infra.Tests
             }
             config.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
+            ReadConfigAfresh();
             // Mono's RefreshSection does nothing: drop the configuration it keeps, so the file is read again.
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance;
             object system = typeof(ConfigurationManager).GetField("configSystem", flags).GetValue(null);
