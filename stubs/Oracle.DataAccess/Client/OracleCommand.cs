@@ -354,6 +354,11 @@ namespace Oracle.DataAccess.Client
             }
             catch (Exception)
             {
+                if (this.Dependency != null)
+                {
+                    this.Dependency.Disarm();
+                }
+
                 if (ownTransaction)
                 {
                     try

@@ -70,6 +70,15 @@ namespace Oracle.DataAccess.Client
             }
         }
 
+        /// <summary>The command failed: nothing to watch.</summary>
+        internal void Disarm()
+        {
+            lock (Watching)
+            {
+                Watching.Remove(this);
+            }
+        }
+
         private static void Listen(NpgsqlConnection listener, string connectionString)
         {
             try
