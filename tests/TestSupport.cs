@@ -1,5 +1,4 @@
 using System.Configuration;
-using System.Reflection;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Xunit;
@@ -14,6 +13,22 @@ namespace Infra.Tests
     /// </summary>
     public static class TestSupport
     {
+        static TestSupport()
+        {
+            ReadConfigAfresh();
+        }
+
+        /// <summary>
+        /// Under Mono RefreshSection reloads nothing, and System.Web once started reads settings from a web.config
+        /// (none here): start System.Web, then read this test configuration file afresh.
+        /// </summary>
+        private static void ReadConfigAfresh()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(System.Web.HttpRuntime).TypeHandle);
+            object system = System.Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true);
+            typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, system);
+        }
+
         public static void SetAppSetting(string key, string value)
         {
             var map = new ExeConfigurationFileMap { ExeConfigFilename = System.AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
@@ -25,9 +40,7 @@ namespace Infra.Tests
             }
             config.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
-            // Mono's RefreshSection keeps the configuration it read first: drop it so the next read loads the file.
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
+            ReadConfigAfresh();
         }
 
         public static UnityContainer NewContainer()
