@@ -22,7 +22,7 @@ namespace Infra.Tests
         /// Under Mono RefreshSection reloads nothing, and System.Web once started reads settings from a web.config
         /// (none here): start System.Web, then read this test configuration file afresh.
         /// </summary>
-        private static void ReadConfigAfresh()
+        public static void ReadConfigAfresh()
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(System.Web.HttpRuntime).TypeHandle);
             object system = System.Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true);

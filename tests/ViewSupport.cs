@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -33,11 +32,8 @@ namespace Infra.Tests
             // unset: while it is set, Mono reads configuration as a hosted site's, not from App.config.
             var workerRequest = new System.Web.Hosting.SimpleWorkerRequest("/", System.AppDomain.CurrentDomain.BaseDirectory, "Home/Index", "", writer);
             var httpContext = new HttpContextWrapper(new HttpContext(workerRequest));
-            // The first HttpContext makes Mono's System.Web swap the configuration system for a hosted
-            // site's, which does not read App.config: put a client one back.
-            var manager = typeof(System.Configuration.ConfigurationManager);
-            var client = System.Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true);
-            manager.GetMethod("ChangeConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { client });
+            // The first HttpContext makes Mono's System.Web read configuration as a hosted site's.
+            TestSupport.ReadConfigAfresh();
             var routeData = new RouteData();
             routeData.Values["controller"] = "Home";
             routeData.Values["action"] = "Index";
