@@ -1,4 +1,7 @@
 using System.Configuration;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Xunit;
@@ -15,15 +18,21 @@ namespace Infra.Tests
     {
         public static void SetAppSetting(string key, string value)
         {
-            var map = new ExeConfigurationFileMap { ExeConfigFilename = System.AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
-            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove(key);
-            if (value != null)
-            {
-                config.AppSettings.Settings.Add(key, value);
-            }
-            config.Save(ConfigurationSaveMode.Modified);
+            // Written as XML: under Mono, Configuration.Save dropped the other keys once the loaded
+            // configuration was reset (below).
+            string file = System.AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            XDocument config = XDocument.Load(file);
+            XElement settings = config.Root.Element("appSettings");
+            if (settings == null) config.Root.AddFirst(settings = new XElement("appSettings"));
+            settings.Elements("add").Where(e => (string)e.Attribute("key") == key).Remove();
+            if (value != null) settings.Add(new XElement("add", new XAttribute("key", key), new XAttribute("value", value)));
+            config.Save(file);
             ConfigurationManager.RefreshSection("appSettings");
+            // Mono keeps the configuration it loaded first and ignores RefreshSection: drop it, so the
+            // next read loads the file again.
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            FieldInfo loaded = system.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (loaded != null) loaded.SetValue(system, null);
         }
 
         public static UnityContainer NewContainer()
