@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Validation;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ContainerModel;
 using Infra.Helper.Error;
 
 
