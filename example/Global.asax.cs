@@ -13,6 +13,8 @@ namespace Example
             // Builds the container from Configuration/*.config and Areas/*/unity.config, registers
             // the areas and runs the IBootstrapperTasks named there (routes, filters, site map, settings).
             Bootstrapper.Run();
+            // InfraRequired renders the client-side rule of the RequiredAttribute it derives from.
+            DataAnnotationsModelValidatorProvider.RegisterAdapter(typeof(InfraRequiredAttribute), typeof(RequiredAttributeAdapter));
         }
 
         /// <summary>Shows an unhandled error through Infra.UI's ErrorController.</summary>

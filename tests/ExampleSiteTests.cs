@@ -104,6 +104,19 @@ namespace Infra.Tests
         }
 
         /// <summary>
+        /// H9: the page's InfraRequired message comes through MessageManager and DBMessage from
+        /// PKG_LOGGER.READMESSAGE, since the site has no MESSAGEFILEPATH file.
+        /// </summary>
+        [Fact]
+        public void Message_of_the_page_is_read_from_the_database_when_the_message_file_is_missing()
+        {
+            Assert.False(File.Exists(Path.Combine(site.Folder, "Messages.dat")));
+            var home = site.Get("/", null);
+            Assert.Equal(200, home.Item1);
+            Assert.Contains("data-val-required=\"Please enter your name.\"", home.Item3);
+        }
+
+        /// <summary>
         /// U2: BaseController's AppContext, ErrorController's views (Errorp for AJAX),
         /// AjaxHandleErrorAttribute's JSON 500 logged through ExceptionManager, BaseViewModel's settings.
         /// </summary>

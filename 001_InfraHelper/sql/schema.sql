@@ -103,3 +103,7 @@ BEGIN
         v_rec.process_typ AS process_typ, v_rec.agent_uid AS agent_uid, v_rec.session_uid AS session_uid,
         v_rec.program AS program, v_rec.client_ip AS client_ip, v_err_code AS err_code, v_err_msg AS err_msg;
 END $$;
+
+-- The example site's one message (example/Models/HomeViewModel.cs, InfraRequired MessageId 1).
+INSERT INTO pkg_logger.app_message (error_id, error_appl, error_typ, dscr) VALUES (1, 'EXAMPLE', 'E', 'Please enter your name.')
+ON CONFLICT (error_id) DO NOTHING;

@@ -2,6 +2,7 @@ using System;
 using System.Web.Mvc;
 using Infra.Helper.Cache;
 using Infra.UI;
+using Example.Models;
 
 namespace Example.Controllers
 {
@@ -21,7 +22,7 @@ namespace Example.Controllers
         public ActionResult Index()
         {
             ViewBag.Cache = cache.GetType().Name;
-            return View(new BaseViewModel { PageTitle = "Home" });
+            return View(new HomeViewModel { PageTitle = "Home" });
         }
 
         /// <summary>An unhandled error: Global.asax hands it to ErrorController.</summary>
