@@ -507,25 +507,7 @@ namespace Oracle.DataAccess.Client
 
         private static int ColumnOf(DataTable table, string parameterName)
         {
-            string wanted = OracleParameter.Normalize(parameterName);
-            for (int i = 0; i < table.Columns.Count; i++)
-            {
-                if (OracleParameter.Normalize(table.Columns[i].ColumnName) == wanted)
-                {
-                    return i;
-                }
-            }
-
-            wanted = OracleParameter.Bare(parameterName);
-            for (int i = 0; i < table.Columns.Count; i++)
-            {
-                if (OracleParameter.Bare(table.Columns[i].ColumnName) == wanted)
-                {
-                    return i;
-                }
-            }
-
-            return -1;
+            return OracleParameter.IndexOfName(parameterName, table.Columns.Count, i => table.Columns[i].ColumnName);
         }
 
         private sealed class Outcome

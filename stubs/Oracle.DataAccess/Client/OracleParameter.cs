@@ -102,5 +102,29 @@ namespace Oracle.DataAccess.Client
             string n = Normalize(name);
             return n.StartsWith("p_", StringComparison.Ordinal) ? n.Substring(2) : n;
         }
+
+        /// <summary>Index of the name that matches parameterName: first by Normalize, then by Bare; -1 if none.</summary>
+        internal static int IndexOfName(string parameterName, int count, Func<int, string> nameAt)
+        {
+            string wanted = Normalize(parameterName);
+            for (int i = 0; i < count; i++)
+            {
+                if (Normalize(nameAt(i)) == wanted)
+                {
+                    return i;
+                }
+            }
+
+            wanted = Bare(parameterName);
+            for (int i = 0; i < count; i++)
+            {
+                if (Bare(nameAt(i)) == wanted)
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
     }
 }

@@ -100,25 +100,7 @@ namespace Oracle.DataAccess.Client
 
         public override int IndexOf(string parameterName)
         {
-            string wanted = OracleParameter.Normalize(parameterName);
-            for (int i = 0; i < this.items.Count; i++)
-            {
-                if (OracleParameter.Normalize(this.items[i].ParameterName) == wanted)
-                {
-                    return i;
-                }
-            }
-
-            wanted = OracleParameter.Bare(parameterName);
-            for (int i = 0; i < this.items.Count; i++)
-            {
-                if (OracleParameter.Bare(this.items[i].ParameterName) == wanted)
-                {
-                    return i;
-                }
-            }
-
-            return -1;
+            return OracleParameter.IndexOfName(parameterName, this.items.Count, i => this.items[i].ParameterName);
         }
 
         public override void Insert(int index, object value)
