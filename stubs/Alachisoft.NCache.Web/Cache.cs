@@ -39,12 +39,6 @@ namespace Alachisoft.NCache.Web.Caching
             }
         }
 
-        public object this[string key]
-        {
-            get { return Get(key); }
-            set { Insert(key, value); }
-        }
-
         #region Insert
 
         public void Insert(string key, object value)
@@ -62,12 +56,6 @@ namespace Alachisoft.NCache.Web.Caching
         public void Insert(string key, object value, string group, string subGroup)
         {
             Put(key, value, null, group, subGroup);
-        }
-
-        public void Insert(string key, CacheItem item)
-        {
-            if (item == null) throw new ArgumentNullException("item");
-            Put(key, item.Value, item.Dependency, item.Group, item.SubGroup);
         }
 
         private void Put(string key, object value, CacheDependency dependency, string group, string subGroup)
@@ -142,19 +130,6 @@ namespace Alachisoft.NCache.Web.Caching
             return keys;
         }
 
-        /// <summary>Keys and values of the group's items; a null sub-group means every item of the group.</summary>
-        public Hashtable GetGroupData(string group, string subGroup)
-        {
-            if (group == null) throw new ArgumentNullException("group");
-            Hashtable data = new Hashtable();
-            lock (sync)
-            {
-                PurgeChanged();
-                foreach (KeyValuePair<string, Entry> kvp in items)
-                    if (InGroup(kvp.Value, group, subGroup)) data.Add(kvp.Key, kvp.Value.Value);
-            }
-            return data;
-        }
 
         #endregion
 
@@ -170,15 +145,6 @@ namespace Alachisoft.NCache.Web.Caching
                 if (e == null) return null;
                 Drop(key, e);
                 return e.Value;
-            }
-        }
-
-        public void Clear()
-        {
-            lock (sync)
-            {
-                foreach (KeyValuePair<string, Entry> kvp in new List<KeyValuePair<string, Entry>>(items))
-                    Drop(kvp.Key, kvp.Value);
             }
         }
 

@@ -39,14 +39,5 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
                 }
             }
         }
-
-        /// <summary>Writes a message with one category.</summary>
-        public static void Write(object message, string category)
-        {
-            LogEntry e = new LogEntry();
-            e.Message = message == null ? string.Empty : message.ToString();
-            if (category != null) e.Categories.Add(category);
-            Write(e);
-        }
     }
 }

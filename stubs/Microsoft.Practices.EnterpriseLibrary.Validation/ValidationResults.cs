@@ -25,12 +25,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Validation
             results.Add(validationResult);
         }
 
-        public void AddAllResults(IEnumerable<ValidationResult> sourceValidationResults)
-        {
-            if (sourceValidationResults == null) throw new ArgumentNullException("sourceValidationResults");
-            results.AddRange(sourceValidationResults);
-        }
-
         public IEnumerator<ValidationResult> GetEnumerator()
         {
             return results.GetEnumerator();

@@ -1,6 +1,6 @@
 // Stand-in for Telerik OpenAccess ORM's OpenAccessContext (Telerik.OpenAccess): an in-memory store per
 // context type. Entities of a context class live in a static store shared by every instance of that class;
-// Add / Delete / AttachCopy are pending until SaveChanges and are dropped by ClearChanges.
+// Add / Delete / AttachCopy are pending until SaveChanges.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,12 +28,6 @@ namespace Telerik.OpenAccess
 
         public OpenAccessContext()
         {
-        }
-
-        /// <summary>True when Add/Delete/AttachCopy calls wait for SaveChanges.</summary>
-        public bool HasChanges
-        {
-            get { return pending.Count > 0; }
         }
 
         /// <summary>A query over the saved entities of type T (a snapshot of the store, live objects).</summary>
@@ -115,12 +109,6 @@ namespace Telerik.OpenAccess
                 }
                 pending.Clear();
             }
-        }
-
-        /// <summary>Drops the pending changes.</summary>
-        public void ClearChanges()
-        {
-            pending.Clear();
         }
 
         public void Dispose()

@@ -27,13 +27,6 @@ namespace Telerik.Web.Mvc
         IsContainedIn = 9
     }
 
-    /// <summary>How the children of a composite filter combine.</summary>
-    public enum FilterCompositionLogicalOperator
-    {
-        And = 0,
-        Or = 1
-    }
-
     /// <summary>One condition: Member Operator Value.</summary>
     public class FilterDescriptor : IFilterDescriptor
     {
@@ -59,8 +52,6 @@ namespace Telerik.Web.Mvc
     public class CompositeFilterDescriptor : IFilterDescriptor
     {
         private IList<IFilterDescriptor> filterDescriptors = new List<IFilterDescriptor>();
-
-        public FilterCompositionLogicalOperator LogicalOperator { get; set; }
 
         public IList<IFilterDescriptor> FilterDescriptors
         {

@@ -148,7 +148,7 @@ namespace Telerik.Web.Mvc
 
     /// <summary>
     /// One node of a site map. Every attribute of the &lt;siteMapNode&gt; element is kept in
-    /// Attributes and readable through the indexer; the named properties read the usual ones.
+    /// Attributes and readable through the indexer; Title reads the title attribute.
     /// </summary>
     public class SiteMapNode
     {
@@ -176,37 +176,9 @@ namespace Telerik.Web.Mvc
             get { return this["title"]; }
         }
 
-        public string Url
-        {
-            get { return this["url"]; }
-        }
-
-        /// <summary>The controllerName attribute, else controller.</summary>
-        public string ControllerName
-        {
-            get { return this["controllerName"] ?? this["controller"]; }
-        }
-
-        /// <summary>The actionName attribute, else action.</summary>
-        public string ActionName
-        {
-            get { return this["actionName"] ?? this["action"]; }
-        }
-
-        /// <summary>The areaName attribute, else area.</summary>
-        public string AreaName
-        {
-            get { return this["areaName"] ?? this["area"]; }
-        }
-
         public IList<SiteMapNode> ChildNodes
         {
             get { return childNodes; }
-        }
-
-        public bool HasChildNodes
-        {
-            get { return childNodes.Count > 0; }
         }
     }
 }
