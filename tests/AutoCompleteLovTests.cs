@@ -102,6 +102,8 @@ namespace Infra.Tests
             Assert.Equal("MOL.Web.LOV.lvComplete", Attr(lov, "data-oncomplete"));
             Assert.Equal("MOL.Web.LOV.lvLoad", Attr(lov, "data-onload"));
             Assert.Null(Attr(lov, "data-onrowselect"));
+            Assert.Equal("CODE,NAME", Attr(lov, "lvMapping"));
+            Assert.Equal("{'txtCode':'CODE','txtName':'NAME'}", Attr(lov, "lvMappingJson"));
 
             XElement single = XElement.Parse(Html().UILovHelper("COUNTRY", "b64", "Fr", "CODE:Code:txtCode", null, "False", "True", "20").ToHtmlString());
             Assert.Equal("20", Attr(single, "data-page-size"));

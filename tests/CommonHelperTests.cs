@@ -18,13 +18,24 @@ namespace Infra.Tests
         {
             var composite = new CompositeFilterDescriptor();
             composite.FilterDescriptors.Add(new FilterDescriptor("AGE", FilterOperator.IsGreaterThanOrEqualTo, "18"));
-            composite.FilterDescriptors.Add(new FilterDescriptor("AGE", FilterOperator.IsLessThan, 65));
+            composite.FilterDescriptors.Add(new FilterDescriptor("AGE", FilterOperator.IsLessThan, 65.5m));
             var descriptors = new List<IFilterDescriptor> { new FilterDescriptor("NAME", FilterOperator.StartsWith, "Jo"), composite };
+            CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                FilterParamCollection filters = descriptors.ConvertToFilterparamCollection();
 
-            FilterParamCollection filters = descriptors.ConvertToFilterparamCollection();
-
-            Assert.Equal(new[] { "NAME StartsWith Jo", "AGE IsGreaterThanOrEqualTo 18", "AGE IsLessThan " },
-                         filters.Select(f => f.FilterKey + " " + f.FilterOperator + " " + f.FilterValue));
+                // Numbers keep their invariant text; a second conversion in the same process works too.
+                Assert.Equal(new[] { "NAME StartsWith Jo", "AGE IsGreaterThanOrEqualTo 18", "AGE IsLessThan 65.5" },
+                             filters.Select(f => f.FilterKey + " " + f.FilterOperator + " " + f.FilterValue));
+                Assert.Equal(FilterOperatorOption.IsEqualTo, new List<IFilterDescriptor> { new FilterDescriptor("ID", FilterOperator.IsEqualTo, 1) }
+                             .ConvertToFilterparamCollection().Single().FilterOperator);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = before;
+            }
         }
 
         [Fact]

@@ -45,6 +45,21 @@ namespace Infra.Tests
             }
         }
 
+        private class Europe : IReferenceChecker
+        {
+            public Existence Exists(object value, DateTime? date = null)
+            {
+                return value.Equals("FR") ? Existence.Yes : Existence.No;
+            }
+        }
+
+        private class Shipment
+        {
+            [ReferenceFilter(200, "Countries")]
+            [ReferenceFilter(201, "Europe")]
+            public string Country { get; set; }
+        }
+
         private class Describer : IExistenceDescriber
         {
             public string DescribeExistence(Existence existence)
@@ -100,7 +115,7 @@ namespace Infra.Tests
             public string Name { get; set; }
 
             [InfraEmail(MessageId = 8)]
-            [ReferenceClientSide(301, CollectionName = "Mails", PropertyNameInCollection = "Id")]
+            [ReferenceClientSide(301, CollectionName = "Mails", PropertyNameInCollection = "Id", SubstituteA = "@DisplayName")]
             [ReadOnlyClientSide(true)]
             public string Mail { get; set; }
         }
@@ -111,6 +126,7 @@ namespace Infra.Tests
             container.RegisterType<Infra.UI.Filters.Validators.IErrorValidator, RequiredValidator>("Required");
             container.RegisterType<Infra.UI.Filters.Validators.IErrorValidator, ReferenceValidator>("Reference");
             container.RegisterType<IReferenceChecker, Countries>("Countries");
+            container.RegisterType<IReferenceChecker, Europe>("Europe");
             container.RegisterInstance(messages);
             container.RegisterType<IMessage, AppMessages>();
             return container;
@@ -146,6 +162,25 @@ namespace Infra.Tests
             Assert.Equal(new[] { "Country Value is expired" }, Validate(new Person { Name = "Ann", Phone = "1", Country = "XX" }));
             container.RegisterType<IExistenceDescriber, Describer>();
             Assert.Equal(new[] { "Country is No" }, Validate(new Person { Name = "Ann", Phone = "1", Country = "FR" }));
+        }
+
+        [Fact]
+        public void ModelBindingChecksEveryReferenceFilterOfAProperty()
+        {
+            Container(new DollarMessages());
+            Func<string, int> errors = country =>
+            {
+                var binding = new ModelBindingContext
+                {
+                    ModelMetadata = ModelMetadataProviders.Current.GetMetadataForType(null, typeof(Shipment)),
+                    ValueProvider = new NameValueCollectionValueProvider(new System.Collections.Specialized.NameValueCollection { { "Country", country } }, null),
+                };
+                new DefaultModelBinder().BindModel(new ControllerContext(), binding);
+                return binding.ModelState["Country"].Errors.Count;
+            };
+            // JP is only in the first list and FR only in the second: each fails the other one.
+            Assert.Equal(1, errors("JP"));
+            Assert.Equal(1, errors("FR"));
         }
 
         [Fact]
@@ -189,6 +224,7 @@ namespace Infra.Tests
             Assert.Contains("data-val-refcheck-cname=\"Mails\"", mail);
             Assert.Contains("data-val-refcheck-cpname=\"Id\"", mail);
             Assert.Contains("data-val-refcheck-cpindex=\"-1\"", mail);
+            Assert.Contains("data-val-refcheck-substa=\"Mail\"", mail);
             Assert.Contains("data-val-readonly-readonly=\"true\"", mail);
 
             Assert.Equal(new[] { "M7" }, Validate(new Contact { Mail = "ann@example.com" }));

@@ -27,8 +27,8 @@ namespace Infra.Tests
         {
             var header = new HeaderRow(new List<HeaderCell>
             {
-                new HeaderCell("Item") { CellIndex = 0, CellValue = "Item name" },
-                new HeaderCell("Quantity") { CellIndex = 1, CellValue = "Qty" },
+                new HeaderCell("Quantity") { CellIndex = 0, CellValue = "Qty" },
+                new HeaderCell("Item") { CellIndex = 1, CellValue = "Item name" },
                 new HeaderCell("Price") { CellIndex = 2, CellValue = "Unit price" },
             });
             byte[] bytes;
@@ -42,11 +42,12 @@ namespace Infra.Tests
             ISheet sheet = workbook.GetSheet("Sales");
             Assert.Equal("Sales 2020", sheet.GetRow(0).GetCell(0).StringCellValue);
             Assert.Equal("A1:C1", sheet.GetMergedRegion(0).FormatAsString());
-            Assert.Equal(new[] { "Item name", "Qty", "Unit price" }, sheet.GetRow(1).Cells.Select(c => c.StringCellValue));
-            Assert.Equal("Pen", sheet.GetRow(2).GetCell(0).StringCellValue);
-            Assert.Equal(3, sheet.GetRow(2).GetCell(1).NumericCellValue);
+            Assert.Equal(new[] { "Qty", "Item name", "Unit price" }, sheet.GetRow(1).Cells.Select(c => c.StringCellValue));
+            // Values sit under their own header, whatever order the class declares its properties in.
+            Assert.Equal("Pen", sheet.GetRow(2).GetCell(1).StringCellValue);
+            Assert.Equal(3, sheet.GetRow(2).GetCell(0).NumericCellValue);
             Assert.Equal(1.25, sheet.GetRow(2).GetCell(2).NumericCellValue);
-            Assert.Equal("", sheet.GetRow(3).GetCell(0).StringCellValue);
+            Assert.Equal("", sheet.GetRow(3).GetCell(1).StringCellValue);
             Assert.Equal(2, sheet.GetRow(3).GetCell(2).NumericCellValue);
             Assert.Equal(3, sheet.LastRowNum);
         }

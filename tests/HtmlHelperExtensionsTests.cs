@@ -88,14 +88,21 @@ namespace Infra.Tests
             // A hosted site names its provider in Web.config; unhosted, Mono's SiteMap takes it from its field.
             typeof(System.Web.SiteMap).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic)
                 .SetValue(null, new TestSiteMapProvider("Data/Web.sitemap"));
-            var html = ViewSupport.NewHtmlHelper<object>(new StringWriter());
-            html.ViewContext.RouteData.Values["controller"] = "Order";
-            html.ViewContext.RouteData.Values["action"] = "Edit";
             System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", "", "Order/Edit", "", new StringWriter()));
+            Func<string, string, string> trail = (controller, action) =>
+            {
+                var html = ViewSupport.NewHtmlHelper<object>(new StringWriter());
+                html.ViewContext.RouteData.Values["controller"] = controller;
+                html.ViewContext.RouteData.Values["action"] = action;
+                return html.Breadcrumb().ToString();
+            };
 
             Assert.Equal("<ul class=\"breadCrumb\"><li><a href=\"/Home/Index\">Home</a></li>"
                 + "<li>&nbsp;&gt;&nbsp;Sales</li><li>&nbsp;&gt;&nbsp;Orders</li><li>&nbsp;&gt;&nbsp;Edit order</li></ul>"
-                + "<div class=\"breadCrumbSep\"></div>", html.Breadcrumb().ToString());
+                + "<div class=\"breadCrumbSep\"></div>", trail("Order", "Edit"));
+            // A page whose own node has children: its trail ends at that node, at any level.
+            Assert.Contains("<li>&nbsp;&gt;&nbsp;Sales</li><li>&nbsp;&gt;&nbsp;Orders</li></ul>", trail("Order", "List"));
+            Assert.Contains("<a href=\"/Home/Index\">Home</a></li><li>&nbsp;&gt;&nbsp;Reports</li></ul>", trail("Report", "Index"));
             System.Web.HttpContext.Current = null;
         }
     }

@@ -349,10 +349,10 @@ namespace Infra.UI
                 .HtmlAttributes(new
             {
                 lvBindUrl = actionUrl,
-                lvMapping = grid.Item3,
+                lvMapping = grid.Item2,
                 lvCacheName = cacheName,
                 lvCacheSearch = cacheSearch,
-                lvMappingJson = grid.Item2,
+                lvMappingJson = grid.Item3,
                 lvPageSize = pageSize,
                 lvCurrentPageIndex = 1,
                 lvSearchTerm = searchTerm,

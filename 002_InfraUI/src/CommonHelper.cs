@@ -31,13 +31,13 @@ namespace Infra.UI
         public static FilterParam ConvertToFilterparam(this FilterDescriptor objFilterDescriptor)
         {
 
-            // FilterValue is kept only when the descriptor value is a string; numbers, dates and
-            // other types become null. The operator mapping needs AutoMapper configured first,
+            // FilterValue keeps the descriptor value as its text in the invariant culture, so
+            // numbers and dates reach the filter too. The operator mapping needs AutoMapper configured first,
             // which ConvertToFilterparamCollection does before it converts anything.
             return new FilterParam()
             {
                 FilterKey = objFilterDescriptor.Member,
-                FilterValue = objFilterDescriptor.Value as string,
+                FilterValue = Convert.ToString(objFilterDescriptor.Value, CultureInfo.InvariantCulture),
                 FilterOperator = Mapper.Map<FilterOperator, FilterOperatorOption>(objFilterDescriptor.Operator),
             };
 

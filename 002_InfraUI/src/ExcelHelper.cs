@@ -320,15 +320,9 @@ namespace Infra.UI
                     {
                         properties = t.GetProperties();
                     }
-                    // Column numbers restart for each row and count only the exported properties.
-                    columnIndex = 0;
-
                     #region Main column processing loop
 
-                    // Data columns follow the order in which GetProperties returns the properties,
-                    // not the header cells' CellIndex. For example, with headers Name at 0 and Id
-                    // at 1 and a class declaring Id before Name, Id values land under the Name
-                    // header.
+                    // Each value is written at the CellIndex of the header cell bound to its property.
                     foreach (PropertyInfo pInfo in properties)
                     {
                         #region Exception Handling: Non-Integrity of Source and Template
@@ -344,10 +338,10 @@ namespace Infra.UI
 
                         #endregion
 
+                        columnIndex = HeaderRowTemplate.Cells.First(c => c.BindTo == pInfo.Name).CellIndex;
                         // retrieve value using runtimehandle
                         cellValue = pInfo.GetValue(model, null);
-                        // A null string becomes an empty cell; nulls of other types write no cell,
-                        // but the column index still advances so later columns keep their place.
+                        // A null string becomes an empty cell; nulls of other types write no cell.
                         if (cellValue == null && pInfo.PropertyType == typeof(string))
                             cellValue = string.Empty;
 
@@ -356,7 +350,6 @@ namespace Infra.UI
                             WriteCell(cellValue, ref currentCell, ref format, ref dateDataStyle, columnIndex, newRow,
                                         pInfo);
                         }
-                        columnIndex++;
                     } // the end of foreach iterator for property processing
 
                     // Note: This is a defensive logic prepared for HSSFWorkbook OutOffMemory error,

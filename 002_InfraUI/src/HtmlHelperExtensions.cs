@@ -591,7 +591,7 @@ namespace Infra.UI
                     // looping into node and check if node have child and if last node have active menu
                     // if still have children, then next level to look into the node.
                     // if last node and active control found, then set as current node breadcrumb
-                    if (node.HasChildNodes)
+                    if (html.Count == 0 && node.HasChildNodes)
                     {
                         html = FindChildrenNodes(node, currentArea, currentController, currentAction, tagList);
                     }
@@ -653,8 +653,8 @@ namespace Infra.UI
                 html = checkListBuilt.Item1;
                 tagList = checkListBuilt.Item2;
                 
-                // if not last node, execute next level search
-                if (childNode.HasChildNodes)
+                // if not the active node and not last node, execute next level search
+                if (html.Count == 0 && childNode.HasChildNodes)
                 {
                     html = FindChildrenNodes(childNode, area, controller, action, tagList);
                 }

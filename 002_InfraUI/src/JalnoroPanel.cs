@@ -7,7 +7,7 @@ namespace Infra.UI
     /// <summary>
     /// Represents support for nested JalnoroPanel in view.
     /// </summary>
-    public partial class JalnoroPanel : IDisposable
+    public class JalnoroPanel : IDisposable
     {
         private bool _disposed;
         private bool _startTagOnly;

@@ -134,7 +134,7 @@ namespace Infra.UI.Filters
                                         "SubstituteB".Equals(properties[j].Name) ||
                                         "SubstituteC".Equals(properties[j].Name))
                                     {
-                                        value = metadata.DisplayName;
+                                        value = metadata.GetDisplayName();
                                     }
                                 }
                                 

@@ -71,6 +71,9 @@ namespace Infra.UI.Filters
 
         public string ValidatingPropertyName { get; set; }
 
+        // Each instance is its own TypeId, so MVC keeps every one of several on a property.
+        public override object TypeId { get { return this; } }
+
         #endregion public properties
         #region Override methods
 
