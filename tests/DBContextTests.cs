@@ -29,6 +29,7 @@ CREATE SCHEMA IF NOT EXISTS t_db;
 CREATE TABLE IF NOT EXISTS t_db.item (id integer PRIMARY KEY, name varchar(50), price numeric(10,2));
 INSERT INTO t_db.item VALUES (1, 'one', 1.50), (2, 'two', 2.50), (3, 'three', 3.50) ON CONFLICT DO NOTHING;
 CREATE OR REPLACE FUNCTION t_db.add(p_a integer, p_b integer, OUT p_sum integer) LANGUAGE sql AS 'SELECT p_a + p_b';
+CREATE OR REPLACE FUNCTION t_db.less(p_by integer, INOUT p_val integer) LANGUAGE sql AS 'SELECT p_val - p_by';
 CREATE OR REPLACE FUNCTION t_db.items(p_page integer, OUT p_ref_cursor refcursor) LANGUAGE plpgsql AS $$
 BEGIN OPEN p_ref_cursor FOR SELECT id AS ""Id"", name AS ""Name"", price AS ""Price"", count(*) OVER () AS total_rec FROM t_db.item ORDER BY id LIMIT p_page; END $$;
 CREATE OR REPLACE FUNCTION t_db.filtered(p_filters jsonb, OUT p_ref_cursor refcursor) LANGUAGE plpgsql AS $$
@@ -45,6 +46,9 @@ BEGIN RAISE EXCEPTION 'ORA-20001: %', p_text; END $$;");
             var args = new EntityCollection<IDBParam> { new DBParam("p_a", 2, DbType.Int32), new DBParam("p_b", 3, DbType.Int32), sum };
             DBFacade.Oracle().ExecuteNonQuery("T_DB.ADD", args);
             Assert.Equal(5, Convert.ToInt32(sum.ParamValue));
+            var inOut = new DBParam("p_val", DBParamType.InOutParameter, 30, DbType.Int32);
+            DBFacade.Oracle().ExecuteNonQuery("T_DB.LESS", new EntityCollection<IDBParam> { new DBParam("p_by", 10, DbType.Int32), inOut });
+            Assert.Equal(20, Convert.ToInt32(inOut.ParamValue));
 
             var page = new EntityCollection<IDBParam> { new DBParam("p_page", 2, DbType.Int32), new DBParam("p_ref_cursor", DBParamType.RefCursor) };
             QueryResult<Item> list = DBFacade.Oracle().ExecuteReader("T_DB.ITEMS", page).CopyToList<Item>();
@@ -102,7 +106,7 @@ BEGIN RAISE EXCEPTION 'ORA-20001: %', p_text; END $$;");
         }
 
         [Fact]
-        public void DBEnvSetUp_PassesTheLoggedOnUserToSetUser()
+        public void DBEnvSetUp_PassesTheLoggedOnUserToSetUserAndSkipsItWithNobody()
         {
             TestSupport.NewContainer().RegisterType<IApplicationSession, SingleToneSession>();
             string user = "DB_" + Guid.NewGuid().ToString("N").Substring(0, 12);
@@ -113,6 +117,14 @@ BEGIN RAISE EXCEPTION 'ORA-20001: %', p_text; END $$;");
                 Assert.True(ConfigManager.IsDBEnvSetUpRequired());
                 Assert.Equal(user, Utility.ReadAPPContext().User.LOGON_ID);
                 DBFacade.Oracle().ExecuteNonQuery("T_DB.ADD", new EntityCollection<IDBParam> { new DBParam("p_a", 1, DbType.Int32), new DBParam("p_b", 1, DbType.Int32) });
+
+                // Nobody signed in: the procedure runs without set_user.
+                SessionManager.Remove("APPCONTEXT");
+                object logged = DbSupport.Sql("SELECT count(*) FROM system_pks.session_user_log");
+                var sum = new DBParam("p_sum", DbType.Int32);
+                DBFacade.Oracle().ExecuteNonQuery("T_DB.ADD", new EntityCollection<IDBParam> { new DBParam("p_a", 1, DbType.Int32), new DBParam("p_b", 1, DbType.Int32), sum });
+                Assert.Equal(2, Convert.ToInt32(sum.ParamValue));
+                Assert.Equal(logged, DbSupport.Sql("SELECT count(*) FROM system_pks.session_user_log"));
             }
             finally
             {

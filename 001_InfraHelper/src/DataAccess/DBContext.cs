@@ -61,7 +61,7 @@ namespace Infra.Helper.DataAccess
                 string UserName = string.Empty;
 
                 //// Get LogOnId from User Context
-                if (objUserProfile != null)
+                if (objUserProfile != null && objUserProfile.User != null)
                 {
                     UserName = Utility.ReadAPPContext().User.LOGON_ID;
                 }
@@ -342,7 +342,7 @@ namespace Infra.Helper.DataAccess
 
             foreach (IDBParam objParam in objDbParamLst)
             {
-                if (objParam.ParamType == DBParamType.OutParameter)
+                if (objParam.ParamType == DBParamType.OutParameter || objParam.ParamType == DBParamType.InOutParameter)
                 {
                     objParam.ParamValue = objDb.GetParameterValue(objCmd, objParam.ParamName);
                 }
