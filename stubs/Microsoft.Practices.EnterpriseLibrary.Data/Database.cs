@@ -87,41 +87,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             return command.Parameters[this.BuildParameterName(name)].Value;
         }
 
-        /// <summary>Runs the command and returns its rows; the connection closes with the reader.</summary>
-        public virtual IDataReader ExecuteReader(DbCommand command)
-        {
-            if (command == null)
-            {
-                throw new ArgumentNullException("command");
-            }
-
-            DbConnection connection = this.OpenConnection();
-            try
-            {
-                command.Connection = connection;
-                return command.ExecuteReader(CommandBehavior.CloseConnection);
-            }
-            catch
-            {
-                connection.Close();
-                throw;
-            }
-        }
-
-        public virtual int ExecuteNonQuery(DbCommand command)
-        {
-            if (command == null)
-            {
-                throw new ArgumentNullException("command");
-            }
-
-            using (DbConnection connection = this.OpenConnection())
-            {
-                command.Connection = connection;
-                return command.ExecuteNonQuery();
-            }
-        }
-
         public virtual object ExecuteScalar(CommandType commandType, string commandText)
         {
             using (DbCommand command = this.providerFactory.CreateCommand())
@@ -143,10 +108,17 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             return name;
         }
 
-        protected DbConnection OpenConnection()
+        /// <summary>A new connection on the connection string, not yet open.</summary>
+        public virtual DbConnection CreateConnection()
         {
             DbConnection connection = this.providerFactory.CreateConnection();
             connection.ConnectionString = this.connectionString;
+            return connection;
+        }
+
+        protected DbConnection OpenConnection()
+        {
+            DbConnection connection = this.CreateConnection();
             connection.Open();
             return connection;
         }

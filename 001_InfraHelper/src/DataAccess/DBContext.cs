@@ -52,7 +52,8 @@ namespace Infra.Helper.DataAccess
         /// V.Imp
         /// </summary>
         /// <param name="DataBase">Database on which command is executed</param>
-        private void SetDBEnvironment(Database DataBase)
+        /// <param name="objCon">The open connection (DB session) on which the command then runs</param>
+        private void SetDBEnvironment(Database DataBase, DbConnection objCon)
         {            
             //// This is required, because we may not want to manipulate when ever opened a connection
             if (ConfigManager.IsDBEnvSetUpRequired())
@@ -77,8 +78,9 @@ namespace Infra.Helper.DataAccess
                     using (DbCommand objCmd = DataBase.GetStoredProcCommand("SYSTEM_PKS.set_user", parameterValues))
                     {
                         SetParmsVal(DataBase, objCmd, objDbParamLst);
-                        //// Odp.NET executes the Stored Procedure and returns data to assigned IDataReader object
-                        DataBase.ExecuteNonQuery(objCmd);
+                        //// Odp.NET executes the Stored Procedure on the session's connection
+                        objCmd.Connection = objCon;
+                        objCmd.ExecuteNonQuery();
                     }
                 }
             }
@@ -99,6 +101,7 @@ namespace Infra.Helper.DataAccess
             }
 
             IDataReader objReader = null;
+            DbConnection objCon = null;
             try
             {             
                 ConvertFilterParamCollectionToVendorFormat(objDbParamLst);
@@ -106,7 +109,9 @@ namespace Infra.Helper.DataAccess
                 //// Creating database
                 Database objDb = this.CreateDatabase();
                 //// Set User Context for Database Session
-                SetDBEnvironment(objDb);
+                objCon = objDb.CreateConnection();
+                objCon.Open();
+                SetDBEnvironment(objDb, objCon);
 
                 //// Creating command object
                 object[] parameterValues = new object[objDbParamLst.Count];
@@ -114,7 +119,8 @@ namespace Infra.Helper.DataAccess
                 {
                     SetParmsVal(objDb, objCmd, objDbParamLst);
                     //// Odp.NET executes the Stored Procedure and returns data to assigned IDataReader object
-                    objReader = objDb.ExecuteReader(objCmd);
+                    objCmd.Connection = objCon;
+                    objReader = objCmd.ExecuteReader(CommandBehavior.CloseConnection);
                     //// Get all the Out Parameter Values
                     GetOutParameterValue(objDb, objCmd, objDbParamLst);
                 }
@@ -125,6 +131,12 @@ namespace Infra.Helper.DataAccess
             {
                 DataStoreException exp = new DataStoreException(objOraExp);
                 throw exp;
+            }
+            finally
+            {
+                //// The reader closes the connection; without one it is closed here
+                if (objReader == null && objCon != null)
+                    objCon.Close();
             }
         }
 
@@ -190,6 +202,7 @@ namespace Infra.Helper.DataAccess
             }
 
             IDataReader objReader = null;
+            DbConnection objCon = null;
             try
             {
                 ConvertFilterParamCollectionToVendorFormat(objDbParamLst);
@@ -198,7 +211,9 @@ namespace Infra.Helper.DataAccess
                 Database objDb = this.CreateDatabase();
 
                 //// Set User Context for Database Session
-                SetDBEnvironment(objDb);
+                objCon = objDb.CreateConnection();
+                objCon.Open();
+                SetDBEnvironment(objDb, objCon);
 
                 //// Creating command object
                 object[] parameterValues = new object[objDbParamLst.Count];
@@ -207,7 +222,8 @@ namespace Infra.Helper.DataAccess
                     objCacheDepedency.Command = objCmd;
                     SetParmsVal(objDb, objCmd, objDbParamLst);
                     //// Odp.NET executes the Stored Procedure and returns data to assigned IDataReader object
-                    objReader = objDb.ExecuteReader(objCmd);
+                    objCmd.Connection = objCon;
+                    objReader = objCmd.ExecuteReader(CommandBehavior.CloseConnection);
                     //// Get all the Out Parameter Values
                     GetOutParameterValue(objDb, objCmd, objDbParamLst);
                 }
@@ -218,6 +234,12 @@ namespace Infra.Helper.DataAccess
             {
                 DataStoreException exp = new DataStoreException(objOraExp);
                 throw exp;
+            }
+            finally
+            {
+                //// The reader closes the connection; without one it is closed here
+                if (objReader == null && objCon != null)
+                    objCon.Close();
             }
         }
 
@@ -253,6 +275,7 @@ namespace Infra.Helper.DataAccess
                 throw new DataStoreException("ExecuteNonQuery argument can't be null");
             }
 
+            DbConnection objCon = null;
             try
             {
                 //// Creating database
@@ -260,7 +283,9 @@ namespace Infra.Helper.DataAccess
                 int iReturn = 0;
 
                 //// Set User Context for Database Session
-                SetDBEnvironment(objDb);
+                objCon = objDb.CreateConnection();
+                objCon.Open();
+                SetDBEnvironment(objDb, objCon);
 
                 //// Creating command object
                 object[] parameterValues = new object[objDbParamLst.Count];
@@ -269,7 +294,8 @@ namespace Infra.Helper.DataAccess
                     SetParmsVal(objDb, objCmd, objDbParamLst);
 
                     //// Odp.NET executes the Stored Procedure
-                    iReturn = objDb.ExecuteNonQuery(objCmd);
+                    objCmd.Connection = objCon;
+                    iReturn = objCmd.ExecuteNonQuery();
 
                     //// Get all the Out Parameter Values
                     GetOutParameterValue(objDb, objCmd, objDbParamLst);
@@ -281,6 +307,11 @@ namespace Infra.Helper.DataAccess
             {
                 DataStoreException exp = new DataStoreException(objOraExp);
                 throw exp;
+            }
+            finally
+            {
+                if (objCon != null)
+                    objCon.Close();
             }
         }
 
