@@ -57,6 +57,8 @@ BEGIN RAISE EXCEPTION 'ORA-20001: %', p_text; END $$;");
 
             Item first = DBFacade.Oracle().ExecuteReader("T_DB.ITEMS", page).CopyToBO<Item>();
             Assert.Equal(1.50m, first.Price);
+            var none = new EntityCollection<IDBParam> { new DBParam("p_page", 0, DbType.Int32), new DBParam("p_ref_cursor", DBParamType.RefCursor) };
+            Assert.Null(DBFacade.Oracle().ExecuteReader("T_DB.ITEMS", none).CopyToBO<Item>());
 
             IDataReader reader = DBFacade.Oracle().ExecuteReader("T_DB.ITEMS", page);
             reader.Read();
@@ -103,6 +105,13 @@ BEGIN RAISE EXCEPTION 'ORA-20001: %', p_text; END $$;");
         {
             var con = new DBCon { User = "infra", Password = "infra", SID = "127.0.0.1:" + port + "/infra" };
             Assert.Equal(online, DBFacade.Oracle(con).IsDBOnline());
+        }
+
+        [Fact]
+        public void ConnectionString_KeepsBracesInThePassword()
+        {
+            var con = new DBCon { User = "infra", Password = "p{0}w", SID = "127.0.0.1:5432/infra" };
+            Assert.Equal("User ID=infra;Password=p{0}w;Data Source=127.0.0.1:5432/infra", con.GetConnectionString());
         }
 
         [Fact]

@@ -38,6 +38,10 @@ namespace Infra.Tests
             public UID RefId { get; set; }
 
             public IEnumerable<ISequence> Lines { get; set; }
+
+            public List<Line> MoreLines { get; set; }
+
+            public ISequence Extra { get; set; }
         }
 
         static DatabaseJobsTests()
@@ -111,20 +115,21 @@ ON CONFLICT DO NOTHING;");
             Assert.Equal("Record not found", new DBMessage().ReadMessageDesc(990001));
             Assert.Same(read, new DBMessage().ReadMessage(990001));
             Assert.Equal("Record changed", MessageManager.ReadMessageDesc(990002));
+            Assert.Null(MessageManager.ReadMessageDesc(990099));
             CacheManager.Remove(cacheName);
         }
 
         [Fact]
         public void SequenceUtil_FillsEveryEmptyUidOnce()
         {
-            var order = new Order { Lines = new List<ISequence> { new Line(), new Line { LineId = new UID() } } };
+            var order = new Order { Lines = new List<ISequence> { new Line(), new Line { LineId = new UID() } }, MoreLines = new List<Line> { new Line() }, Extra = new Line() };
             Assert.Equal(SequenceResult.Complete, SequenceUtil.UpdateSequence(order));
 
-            Line[] lines = order.Lines.Cast<Line>().ToArray();
-            long?[] values = { order.OrderId.Value, order.RefId.Value, lines[0].LineId.Value, lines[1].LineId.Value };
+            Line[] lines = order.Lines.Cast<Line>().Concat(order.MoreLines).Concat(new[] { (Line)order.Extra }).ToArray();
+            long?[] values = { order.OrderId.Value, order.RefId.Value, lines[0].LineId.Value, lines[1].LineId.Value, lines[2].LineId.Value, lines[3].LineId.Value };
             Assert.All(values, v => Assert.True(v.HasValue));
             Assert.NotEqual(values[0], values[1]);
-            Assert.NotEqual(values[2], values[3]);
+            Assert.Equal(4, values.Skip(2).Distinct().Count());
 
             Assert.Equal(SequenceResult.NothingToDo, SequenceUtil.UpdateSequence(order));
             Assert.Equal(values[0], order.OrderId.Value);

@@ -74,8 +74,9 @@ namespace Infra.Tests
         [Fact]
         public void LockUtilReadsTheReferenceFile()
         {
-            Assert.Equal(new object[] { "PKG_LOCK.LockCommon", "PKG_LOCK.LockCommon", 30, 1L },
-                new object[] { LockUtil.ReadPkgName(1), LockUtil.ReadPkgName(7), LockUtil.ReadElapsedTime(1), LockUtil.ReadDefaultProgramId });
+            // Program 7 is not listed: it locks through the common package with the COMMON program's minutes.
+            Assert.Equal(new object[] { "PKG_LOCK.LockCommon", "PKG_LOCK.LockCommon", 30, 30, 1L },
+                new object[] { LockUtil.ReadPkgName(1), LockUtil.ReadPkgName(7), LockUtil.ReadElapsedTime(1), LockUtil.ReadElapsedTime(7), LockUtil.ReadDefaultProgramId });
         }
     }
 }

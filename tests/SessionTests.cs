@@ -13,10 +13,10 @@ namespace Infra.Tests
     public class SessionTests
     {
         /// <summary>A request with session state, as ASP.NET gives one to a page.</summary>
-        private static void NewRequestWithSession()
+        private static void NewRequestWithSession(string id = "H5session")
         {
             HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("H5session",
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(id,
                 new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
                 HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             HttpContext.Current = context;
@@ -56,6 +56,24 @@ namespace Infra.Tests
                 Assert.Throws<BaseException>(() => SessionManager.Add("k", null));
                 Assert.Throws<BaseException>(() => SessionManager.Get<string>(""));
             }, kind);
+        }
+
+        [Fact]
+        public void SingleToneSessionKeepsEachSessionApart()
+        {
+            Isolated.Run(() =>
+            {
+                TestSupport.NewContainer().RegisterType<IApplicationSession, SingleToneSession>();
+                NewRequestWithSession("ann");
+                SessionManager.Add("H5.key", "ann's");
+                NewRequestWithSession("bob");
+                Assert.Null(SessionManager.Get<string>("H5.key"));
+                SessionManager.Add("H5.key", "bob's");
+                SessionManager.RemoveAll();
+
+                NewRequestWithSession("ann");
+                Assert.Equal("ann's", SessionManager.Get<string>("H5.key"));
+            });
         }
 
         [Fact]

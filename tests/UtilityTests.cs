@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Infra.Helper.Common;
 using Infra.Helper.Error;
 using Xunit;
@@ -41,6 +43,7 @@ namespace Infra.Tests
         [InlineData(FilterOperatorOption.StartsWith, "Name", "Pi", FilterDataType.VarChar, null, "pineapple")]
         [InlineData(FilterOperatorOption.IsEqualTo, "Name", "Banana", FilterDataType.None, null, "banana")]
         [InlineData(FilterOperatorOption.IsEqualTo, "Qty", "2", FilterDataType.Number, "Name desc", "grape,banana")]
+        [InlineData(FilterOperatorOption.IsContainedNotIn, "Name", "Apple,grape", FilterDataType.VarChar, null, "banana,pineapple")]
         public void FilterAppliesTheFilterParams(FilterOperatorOption op, string key, string value, FilterDataType type, string orderBy, string expected)
         {
             Assert.Equal(expected, Names(Fruit().Filter(One(op, key, value, type), orderBy)));
@@ -75,11 +78,22 @@ namespace Infra.Tests
             Assert.Equal(2, back[3].Qty);
             Assert.False(xfer.HasErrors);
             Assert.Null(DataZipper.Unzip(null));
+
+            // Across a service call: the zipped data and the errors travel, the data comes back unzipped.
+            xfer.Errors = new[] { new ErrorInfo { ErrorCode = 7, ErrorDescription = "late" } };
+            var serializer = new DataContractSerializer(typeof(XferObject));
+            var stream = new MemoryStream();
+            serializer.WriteObject(stream, xfer);
+            stream.Position = 0;
+            XferObject received = (XferObject)serializer.ReadObject(stream);
+            Assert.Equal("apple,banana,pineapple,grape", Names((EntityCollection<TestItem>)received.Data));
+            Assert.Equal("late", received.Errors.Single().ErrorDescription);
         }
 
         [Theory]
         [InlineData("ORA-20001: Record locked\nORA-06512: at line 3", "20001@ Record locked", "20001", " Record locked")]
         [InlineData("connection refused", "connection refused", "Unknown Error", "connection refused")]
+        [InlineData("ORA-20002: Order 12: locked by Ann", "20002@ Order 12: locked by Ann", "20002", " Order 12: locked by Ann")]
         public void DataStoreMessagesSplitIntoCodeAndDescription(string raw, string message, string code, string desc)
         {
             Assert.Equal(message, ExceptionManager.FormateDataStoreExceptionMsg(raw));

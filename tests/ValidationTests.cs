@@ -1,4 +1,6 @@
+using System.Linq;
 using Infra.Helper.Business;
+using Infra.Helper.Common;
 using Infra.Helper.Error;
 using Xunit;
 
@@ -29,6 +31,7 @@ namespace Infra.Tests
         {
             ValidationResultRows rows = ValidationManager.Validate(new ValidPerson { Nickname = "x" });
             Assert.Equal(2, rows.Count);
+            Assert.Equal(new[] { "Name", "Nickname" }, ((EntityCollection<ValidationResultRow>)rows).Select(r => r.Key).OrderBy(k => k));
             Assert.False(rows.IsValid);
             Assert.Equal("Name::E001", rows.FindResult("Name").Message);
             Assert.Equal("Nickname::E003", rows.FindResult("Nickname").Message);

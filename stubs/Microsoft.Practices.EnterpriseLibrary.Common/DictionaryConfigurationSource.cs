@@ -22,5 +22,9 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
             ConfigurationSection section;
             return this.sections.TryGetValue(sectionName, out section) ? section : null;
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -8,8 +8,8 @@ using System.Xml.Linq;
 
 namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 {
-    /// <summary>A source of configuration sections, looked up by name.</summary>
-    public interface IConfigurationSource
+    /// <summary>A source of configuration sections, looked up by name; disposed when no longer read.</summary>
+    public interface IConfigurationSource : IDisposable
     {
         /// <summary>The named section, or null when the source has none.</summary>
         ConfigurationSection GetSection(string sectionName);
@@ -46,6 +46,11 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
                 ? root
                 : root.Elements().FirstOrDefault(e => e.Name.LocalName == sectionName);
             return section == null ? null : new XmlConfigurationSection(section);
+        }
+
+        /// <summary>Nothing to release: the file is not held open or watched between reads.</summary>
+        public void Dispose()
+        {
         }
     }
 

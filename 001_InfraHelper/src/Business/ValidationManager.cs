@@ -32,18 +32,21 @@ namespace Infra.Helper.Business
 
             // create the file based configuration source using the file location specified. 
             // every application will have to have this file. APP USER CAN MODIFY THIS FILE
+            // The validator is built from it at once, so the source is disposed after that.
 
-            IConfigurationSource objConfigSource = new FileConfigurationSource(objValiDationConfig.GetFilePath);
+            using (IConfigurationSource objConfigSource = new FileConfigurationSource(objValiDationConfig.GetFilePath))
+            {
 
-            if (string.IsNullOrEmpty(strRule))
-                strRule = objValiDationConfig.GetDefaultRule; //set the default rule
+                if (string.IsNullOrEmpty(strRule))
+                    strRule = objValiDationConfig.GetDefaultRule; //set the default rule
 
-            // This is the validator object
+                // This is the validator object
 
 
-            return ValidationFactory.CreateValidator(objObject,
-                                                          strRule,
-                                                          objConfigSource);
+                return ValidationFactory.CreateValidator(objObject,
+                                                              strRule,
+                                                              objConfigSource);
+            }
 
         }
 

@@ -12,7 +12,8 @@ namespace Infra.Helper.Business
 
         public ValidationResultRows()
         {
-            ValidationResults = new EntityCollection<ValidationResultRow>();
+            // the rows are kept in the collection itself, so it shows them as any EntityCollection does
+            ValidationResults = this;
         }
 
         public void AddResult(ValidationResultRow vrValidationResult)

@@ -9,7 +9,7 @@ namespace Infra.Helper.Common
     public class FilterParamTab : IOracleCustomType
     {
         #region Member Variables
-        private FilterParam[] m_FILTERPARAM;
+        private OraFilterParamMapper[] m_FILTERPARAM;
         #endregion
 
         #region Constructors
@@ -23,7 +23,7 @@ namespace Infra.Helper.Common
         #region Public Properties
         [SuppressMessage("Microsoft.Performance", "CA1819:PropertiesShouldNotReturnArrays")]
         [OracleArrayMapping()]
-        public virtual FilterParam[] Value
+        public virtual OraFilterParamMapper[] Value
         {
             get
             {
@@ -54,7 +54,7 @@ namespace Infra.Helper.Common
         /// </summary>
         public virtual void ToCustomObject(OracleConnection con, IntPtr pUdt)
         {
-            m_FILTERPARAM = (FilterParam[])OracleUdt.GetValue(con, pUdt, 0);
+            m_FILTERPARAM = (OraFilterParamMapper[])OracleUdt.GetValue(con, pUdt, 0);
         }
         #endregion
 
@@ -72,7 +72,7 @@ namespace Infra.Helper.Common
 
         public virtual Array CreateArray(int length)
         {
-            FilterParam[] array = new FilterParam[length];
+            OraFilterParamMapper[] array = new OraFilterParamMapper[length];
             return (System.Array)array;
         }
 

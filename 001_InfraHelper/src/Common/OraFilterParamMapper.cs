@@ -31,6 +31,8 @@ namespace Infra.Helper.Common
             this.objFilterParam = FilterParam;
             this.FilterOperatorOpt = (int)FilterParam.FilterOperator;
             this.FilterDataTypeOpt = (int)FilterParam.FilterDataType;
+            this.FilterValue = FilterParam.FilterValue;
+            this.FilterKey = FilterParam.FilterKey;
         }
 
         public OraFilterParamMapper()
@@ -112,8 +114,8 @@ namespace Infra.Helper.Common
         public virtual void FromCustomObject(OracleConnection con, IntPtr pUdt)
         {
             OracleUdt.SetValue(con, pUdt, "FILTEROPERATOR", FilterOperatorOpt);
-            OracleUdt.SetValue(con, pUdt, "FILTERVALUE", objFilterParam.FilterValue);
-            OracleUdt.SetValue(con, pUdt, "FILTERKEY", objFilterParam.FilterKey);
+            OracleUdt.SetValue(con, pUdt, "FILTERVALUE", FilterValue);
+            OracleUdt.SetValue(con, pUdt, "FILTERKEY", FilterKey);
             OracleUdt.SetValue(con, pUdt, "FILTERDATATYPE", FilterDataTypeOpt);
         }
 
@@ -126,8 +128,8 @@ namespace Infra.Helper.Common
         {
             FilterOperatorOpt = (int)OracleUdt.GetValue(con, pUdt, "FILTEROPERATOR");
             FilterDataTypeOpt = (int)OracleUdt.GetValue(con, pUdt, "FILTERDATATYPE");
-            objFilterParam.FilterValue = (string)OracleUdt.GetValue(con, pUdt, "FILTERVALUE");
-            objFilterParam.FilterKey = (string)OracleUdt.GetValue(con, pUdt, "FILTERKEY");
+            FilterValue = (string)OracleUdt.GetValue(con, pUdt, "FILTERVALUE");
+            FilterKey = (string)OracleUdt.GetValue(con, pUdt, "FILTERKEY");
         }
 
 

@@ -370,11 +370,11 @@ namespace Infra.Helper.Common
 
             StringBuilder sb = new StringBuilder();
             sb.Append("User ID=");
-            sb.AppendFormat(CultureInfo.InvariantCulture, objDBCon.User);
+            sb.Append(objDBCon.User);
             sb.Append(";Password=");
-            sb.AppendFormat(CultureInfo.InvariantCulture, objDBCon.Password);
+            sb.Append(objDBCon.Password);
             sb.Append(";Data Source=");
-            sb.AppendFormat(CultureInfo.InvariantCulture, objDBCon.SID);
+            sb.Append(objDBCon.SID);
             return sb.ToString();
         }
         /// <summary>
@@ -413,8 +413,7 @@ namespace Infra.Helper.Common
         /// <returns></returns>
         public static T CopyToBO<T>(this IDataReader objDataReader)
         {
-            objDataReader.Read();
-            return objDataReader.CopyFrmReaderToBO<T>();
+            return objDataReader.Read() ? objDataReader.CopyFrmReaderToBO<T>() : default(T);
         }
 
         /// <summary>
@@ -860,10 +859,12 @@ namespace Infra.Helper.Common
                 else if (item.FilterOperator == FilterOperatorOption.IsContainedNotIn)
                 {
                     EntityCollection<string> feilds = item.FilterValue.Split(',').ToEntityCollection();
+                    string filterKey = FilterMember(item.FilterKey);
                     sb.Append(" and ");
-                    sb.Append(feilds);
-                    sb.Append(".Contains(");
-                    sb.Append(item.FilterValue.ToUpper(CultureInfo.InvariantCulture).ToString());
+                    sb.Append(filterKey);
+                    sb.Append("!=null and !(");
+                    sb.Append(string.Join(" or ", feilds.Select(f => filterKey + ".ToString().ToUpper().Equals(\"" + f.ToUpper(CultureInfo.InvariantCulture).Replace("\"", "\"\"") + "\")")));
+                    sb.Append(")");
                 }
                 else if (item.FilterOperator == FilterOperatorOption.IsEqualTo)
                 {

@@ -6,6 +6,7 @@ namespace Infra.Helper.Common
     /// <summary>
     /// Contains the serializable object in byte array.
     /// </summary>    	         	
+    [DataContract]
     public class XferObject
     {
         /// <summary>
@@ -17,6 +18,7 @@ namespace Infra.Helper.Common
         /// <summary>
         /// Errors
         /// </summary>
+        [DataMember]
         public ErrorInfo[] Errors { get; set; }
         
 

@@ -137,23 +137,21 @@ namespace Infra.Helper.DataAccess
 
             try
             {
-                using (OracleParameter param = new OracleParameter())
+                OracleParameter param = new OracleParameter();
+                if (objParam.ArrayBindSize > 0)
                 {
-                    if (objParam.ArrayBindSize > 0)
-                    {
-                        param.OracleDbType = OracleDbType.Array;
-                        param.ArrayBindSize = new int[objParam.ArrayBindSize];
-                    }
-                    else
-                    {
-                        param.OracleDbType = OracleDbType.Object;
-                    }
-                    
-                    param.UdtTypeName = objParam.UdtTypeName;
-                    param.Value = objParam.ParamValue;
-                    param.Direction = System.Data.ParameterDirection.Input;
-                    objCmd.Parameters[objParam.ParamName] = param;
+                    param.OracleDbType = OracleDbType.Array;
+                    param.ArrayBindSize = new int[objParam.ArrayBindSize];
                 }
+                else
+                {
+                    param.OracleDbType = OracleDbType.Object;
+                }
+                
+                param.UdtTypeName = objParam.UdtTypeName;
+                param.Value = objParam.ParamValue;
+                param.Direction = System.Data.ParameterDirection.Input;
+                objCmd.Parameters[objParam.ParamName] = param;
             }
             catch (OracleException objOraExp)
             {

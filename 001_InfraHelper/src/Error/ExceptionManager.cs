@@ -287,13 +287,13 @@ namespace Infra.Helper.Error
                         //since only the error we are interested,stop after the first interation 
                         //as the after the first interation other elements will appears fromm the stacktrace
 
-                        string[] arrErrorHolder = str.Trim().Split(':');
+                        string[] arrErrorHolder = str.Trim().Split(new[] { ':' }, 2);
                         if (arrErrorHolder.Length > 1)
                         {
                             if (!string.IsNullOrEmpty(arrErrorHolder[1]))
                             {
                                 strErrorCode = arrErrorHolder[0];
-                                strErrorText = arrErrorHolder[arrErrorHolder.Length - 1]; // last element of the string
+                                strErrorText = arrErrorHolder[arrErrorHolder.Length - 1]; // the rest of the string after the code
                                 break;
                             }
                         }

@@ -83,7 +83,9 @@ namespace Infra.Helper.Lock
         {
             EntityCollection<LockReference> objLockRef = ReadLockRefFromCache();
             EntityCollection<LockReference> objLockRefPkg = objLockRef.Filter(m => (m.ProgramUid.Equals(ProgramId)));
-           
+            //a program with no entry locks through PKG_LOCK.LockCommon, so it takes the COMMON program's time
+            if (objLockRefPkg.Count == 0) return ReadElapsedTime(ReadDefaultProgramId);
+
             return objLockRefPkg[0].ElapsedTime;
         }
 

@@ -26,7 +26,7 @@ namespace Infra.Helper.Message
 
             objMsg = msgCollection.SingleOrDefault(o => o.ErrorId.Equals(MsgId));
 
-            return objMsg.Description;
+            return objMsg != null ? objMsg.Description : null;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Infra.Helper.Message
             {
                 //Create a file stream for reading the file
                 string strFile = HostingEnvironment.MapPath(ConfigManager.GetMessageDataFilePath);
-                fs = new FileStream(strFile, FileMode.Open);
+                fs = new FileStream(strFile, FileMode.Open, FileAccess.Read);
                 //Deserialize the message from the file
                 BinaryFormatter bf = new BinaryFormatter();
                 coll = (EntityCollection<AppMessage>)bf.Deserialize(fs);
@@ -129,21 +129,22 @@ namespace Infra.Helper.Message
             {
                 EntityCollection<IDBParam> objList = new EntityCollection<IDBParam>();
                 objList.Add(new DBParam("p_ref_cursor", DBParamType.RefCursor));
-                IDataReader reader = DBFacade.Oracle().ExecuteReader("PKG_LOGGER.READMESSAGE", objList);
-
-                while (reader.Read())
+                using (IDataReader reader = DBFacade.Oracle().ExecuteReader("PKG_LOGGER.READMESSAGE", objList))
                 {
-                    AppMessage message = new AppMessage();
-                    message.ErrorId = Convert.ToInt32(reader["error_id"]);
-                    if (!DBNull.Value.Equals(reader["error_appl"])) message.ErrorAppl = reader["error_appl"].ToString();
-                    if (!DBNull.Value.Equals(reader["error_typ"])) message.ErrorType = reader["error_typ"].ToString();
-                    if (!DBNull.Value.Equals(reader["choice_0"])) message.Choice1 = reader["choice_0"].ToString();
-                    if (!DBNull.Value.Equals(reader["choice_1"])) message.Choice2 = reader["choice_1"].ToString();
-                    if (!DBNull.Value.Equals(reader["choice_2"])) message.Choice3 = reader["choice_2"].ToString();
-                    if (!DBNull.Value.Equals(reader["dscr"])) message.Description = reader["dscr"].ToString();
-                    if (!DBNull.Value.Equals(reader["gen_cat"])) message.Category = reader["gen_cat"].ToString();
-                    if (!DBNull.Value.Equals(reader["aoc_code"])) message.AocCode = reader["aoc_code"].ToString();
-                    coll.Add(message);
+                    while (reader.Read())
+                    {
+                        AppMessage message = new AppMessage();
+                        message.ErrorId = Convert.ToInt32(reader["error_id"]);
+                        if (!DBNull.Value.Equals(reader["error_appl"])) message.ErrorAppl = reader["error_appl"].ToString();
+                        if (!DBNull.Value.Equals(reader["error_typ"])) message.ErrorType = reader["error_typ"].ToString();
+                        if (!DBNull.Value.Equals(reader["choice_0"])) message.Choice1 = reader["choice_0"].ToString();
+                        if (!DBNull.Value.Equals(reader["choice_1"])) message.Choice2 = reader["choice_1"].ToString();
+                        if (!DBNull.Value.Equals(reader["choice_2"])) message.Choice3 = reader["choice_2"].ToString();
+                        if (!DBNull.Value.Equals(reader["dscr"])) message.Description = reader["dscr"].ToString();
+                        if (!DBNull.Value.Equals(reader["gen_cat"])) message.Category = reader["gen_cat"].ToString();
+                        if (!DBNull.Value.Equals(reader["aoc_code"])) message.AocCode = reader["aoc_code"].ToString();
+                        coll.Add(message);
+                    }
                 }
 
             }

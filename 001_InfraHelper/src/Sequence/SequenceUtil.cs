@@ -136,6 +136,12 @@ namespace Infra.Helper.Sequence
                           }
                       }
 
+                      // A sequence the reply left out leaves its UIDs unassigned
+                      if (sequenceInfos.Values.Any(list => list.Any(u => !u.Value.HasValue)))
+                      {
+                          result = SequenceResult.Incomplete;
+                      }
+
                       return result;
                   }
                   else
@@ -244,7 +250,7 @@ namespace Infra.Helper.Sequence
                                     }
                                 }
                             }
-                            else if (propertyType == isequenceType)
+                            else if (isequenceType.IsAssignableFrom(propertyType))
                             {
                                 // if ISequence, read the ISequence Value and recursively call GetSequenceInfo with the value
                                 value = property.GetValue(data, null);
@@ -259,6 +265,11 @@ namespace Infra.Helper.Sequence
                                 }
 
                                 // if ISequence is taken to be null, just avoid the loop above
+                            }
+                            else if (propertyType == typeof(ISequence))
+                            {
+                                // a single ISequence member is processed the same way
+                                GetSequenceInfo(property.GetValue(data, null) as ISequence, sequenceInfos);
                             }
                         }
                     }

@@ -37,11 +37,13 @@ namespace Infra.Helper.Session
                 objList.Add(new DBParam("p_session_key", strKey, DbType.String));
                 objList.Add(new DBParam("p_ref_cursor", DBParamType.RefCursor));
 
-                IDataReader reader = DBFacade.Oracle().ExecuteReader("PKG_LOGGER.ReadSession", objList);
-                if (reader.Read())
+                using (IDataReader reader = DBFacade.Oracle().ExecuteReader("PKG_LOGGER.ReadSession", objList))
                 {
-                    String strXml = reader[0] as String;
-                    objVal = Utility.ToXML<T>(strXml);
+                    if (reader.Read())
+                    {
+                        String strXml = reader[0] as String;
+                        objVal = Utility.ToXML<T>(strXml);
+                    }
                 }
             }
             catch (DAOException ex)

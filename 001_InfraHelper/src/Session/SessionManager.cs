@@ -8,9 +8,16 @@ namespace Infra.Helper.Session
     public static class SessionManager
     {
         /// <summary>
-        /// StrUniqueKey
+        /// StrUniqueKey: the session id of the current request, read on every call
         /// </summary>
-        private static string StrUniqueKey;
+        private static string StrUniqueKey
+        {
+            get
+            {
+                HttpContext objContext = HttpContext.Current;
+                return objContext != null && objContext.Session != null ? objContext.Session.SessionID : string.Empty;
+            }
+        }
 
         /// <summary>
         /// objAppSession
@@ -23,13 +30,7 @@ namespace Infra.Helper.Session
         /// </summary>
         static SessionManager()
         {
-            StrUniqueKey = string.Empty;
-
             objAppSession = DIContainer.ResolveObject<IApplicationSession>();
-
-            if (objAppSession.GetType() == typeof(MemorySession))
-                StrUniqueKey = HttpContext.Current.Session.SessionID;
-
         }
         /// <summary>
         /// Add

@@ -14,7 +14,7 @@ namespace Infra.Helper.Session
     public class SingleToneSession : IApplicationSession
     {
         /// <summary>
-        /// Static session member
+        /// Static session member: one table of values per unique id
         /// </summary>
         private static Hashtable Hashtable = new Hashtable();
 
@@ -26,12 +26,16 @@ namespace Infra.Helper.Session
         /// <param name="objVal">Value that has to be stored</param>
         public void Add(string strUniqueID, string strKey, object objVal)
         {
-            if (Hashtable.ContainsKey(strKey))
+            lock (Hashtable)
             {
-                Hashtable.Remove(strKey);
-            }
+                Hashtable objSession = Session(strUniqueID);
+                if (objSession.ContainsKey(strKey))
+                {
+                    objSession.Remove(strKey);
+                }
 
-            Hashtable.Add(strKey, objVal);
+                objSession.Add(strKey, objVal);
+            }
         }
 
         /// <summary>
@@ -43,7 +47,10 @@ namespace Infra.Helper.Session
         /// <returns>return the session information if it exists otherwise throws exception</returns>
         public T Get<T>(string strUniqueID, string strKey)
         {
-            return (T)Hashtable[strKey];
+            lock (Hashtable)
+            {
+                return (T)Session(strUniqueID)[strKey];
+            }
         }
 
         /// <summary>
@@ -53,7 +60,10 @@ namespace Infra.Helper.Session
         /// <param name="strKey">Key name to index</param>
         public void Remove(string strUniqueID, string strKey)
         {
-            Hashtable.Remove(strKey);
+            lock (Hashtable)
+            {
+                Session(strUniqueID).Remove(strKey);
+            }
         }
 
         /// <summary>
@@ -62,7 +72,26 @@ namespace Infra.Helper.Session
         /// <param name="strUniqueID">unique id like session id</param>
         public void RemoveAll(string strUniqueID)
         {
-            Hashtable.Clear();
+            lock (Hashtable)
+            {
+                Hashtable.Remove(strUniqueID);
+            }
+        }
+
+        /// <summary>
+        /// The table of one unique id, made on first use; called under the lock
+        /// </summary>
+        /// <param name="strUniqueID">unique id like session id</param>
+        private static Hashtable Session(string strUniqueID)
+        {
+            Hashtable objSession = (Hashtable)Hashtable[strUniqueID];
+            if (objSession == null)
+            {
+                objSession = new Hashtable();
+                Hashtable.Add(strUniqueID, objSession);
+            }
+
+            return objSession;
         }
     }
 }
