@@ -29,9 +29,9 @@ namespace Infra.Tests
             html.ViewContext.ClientValidationEnabled = true;
             html.ViewContext.UnobtrusiveJavaScriptEnabled = true;
 
-            Assert.Equal("<div class=\"checklistbox\" data-val=\"true\" data-val-required=\"The Roles field is required.\" id=\"Roles\" name=\"Roles\">"
-                + "<div><input checked=\"checked\" id=\"Roles_0\" name=\"Roles\" type=\"checkbox\" value=\"a\" /><label for=\"Roles_0\">Admin</label></div>\n"
-                + "<div><input id=\"Roles_1\" name=\"Roles\" type=\"checkbox\" value=\"c\" /><label for=\"Roles_1\">Clerk</label></div>\n</div>",
+            Assert.Equal("<span class=\"checklistbox\" data-val=\"true\" data-val-required=\"The Roles field is required.\" id=\"Roles\" name=\"Roles\">"
+                + "<span><input checked=\"checked\" id=\"Roles_0\" name=\"Roles\" type=\"checkbox\" value=\"a\" /><label for=\"Roles_0\">Admin</label></span>\n"
+                + "<span><input id=\"Roles_1\" name=\"Roles\" type=\"checkbox\" value=\"c\" /><label for=\"Roles_1\">Clerk</label></span>\n</span>",
                 html.CheckBoxListFor(m => m.Roles, Items()).ToString().Replace("\r\n", "\n"));
         }
 
@@ -42,15 +42,15 @@ namespace Infra.Tests
             html.ViewContext.ViewData["Groups"] = Items();
             var vertical = html.CheckBoxList("Groups", null, new { @class = "wide" }, Position.Vertical).ToString();
             // The list came from ViewData: its own Selected flags stand.
-            Assert.StartsWith("<span class=\"checklistbox wide\" id=\"Groups\" name=\"Groups\"><span><input id=\"Groups_0\"", vertical);
-            Assert.Contains("<span><input checked=\"checked\" id=\"Groups_1\"", vertical);
+            Assert.StartsWith("<div class=\"checklistbox wide\" id=\"Groups\" name=\"Groups\"><div><input id=\"Groups_0\"", vertical);
+            Assert.Contains("<div><input checked=\"checked\" id=\"Groups_1\"", vertical);
 
             html.ViewContext.ViewData.ModelState.SetModelValue("Groups", new ValueProviderResult(new[] { "c" }, "c", CultureInfo.InvariantCulture));
             html.ViewContext.ViewData.ModelState.AddModelError("Groups", "Pick one");
             var posted = html.CheckBoxList("Groups", Items()).ToString();
-            Assert.StartsWith("<div class=\"input-validation-error checklistbox\"", posted);
-            Assert.Contains("<div><input id=\"Groups_0\"", posted);
-            Assert.Contains("<div><input checked=\"checked\" id=\"Groups_1\"", posted);
+            Assert.StartsWith("<span class=\"input-validation-error checklistbox\"", posted);
+            Assert.Contains("<span><input id=\"Groups_0\"", posted);
+            Assert.Contains("<span><input checked=\"checked\" id=\"Groups_1\"", posted);
         }
 
         [Fact]

@@ -19,7 +19,11 @@ namespace Infra.Tests
             var composite = new CompositeFilterDescriptor();
             composite.FilterDescriptors.Add(new FilterDescriptor("AGE", FilterOperator.IsGreaterThanOrEqualTo, "18"));
             composite.FilterDescriptors.Add(new FilterDescriptor("AGE", FilterOperator.IsLessThan, 65.5m));
-            var descriptors = new List<IFilterDescriptor> { new FilterDescriptor("NAME", FilterOperator.StartsWith, "Jo"), composite };
+            // Two conditions on AGE and one on NAME: Telerik nests the AGE composite in another.
+            var nested = new CompositeFilterDescriptor();
+            nested.FilterDescriptors.Add(new FilterDescriptor("NAME", FilterOperator.StartsWith, "Jo"));
+            nested.FilterDescriptors.Add(composite);
+            var descriptors = new List<IFilterDescriptor> { nested };
             CultureInfo before = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             try

@@ -230,6 +230,7 @@ namespace Infra.Tests
             Assert.Equal(new[] { "M7" }, Validate(new Contact { Mail = "ann@example.com" }));
             Assert.Equal(new[] { "M8" }, Validate(new Contact { Name = "Ann", Mail = "ann@example" }));
             Assert.Empty(Validate(new Contact { Name = "Ann", Mail = "ann.lee+x@mail.example.org" }));
+            Assert.Empty(Validate(new Contact { Name = "Ann", Mail = "ann@example.museum" }));
         }
     }
 }

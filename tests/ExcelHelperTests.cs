@@ -30,6 +30,7 @@ namespace Infra.Tests
                 new HeaderCell("Quantity") { CellIndex = 0, CellValue = "Qty" },
                 new HeaderCell("Item") { CellIndex = 1, CellValue = "Item name" },
                 new HeaderCell("Price") { CellIndex = 2, CellValue = "Unit price" },
+                new HeaderCell { CellIndex = 3, CellValue = "Checked" },
             });
             byte[] bytes;
             using (var excel = new ExcelHelper<Sale> { HeaderRowTemplate = header, RowTitle = "Sales 2020", SheetName = "Sales" })
@@ -41,8 +42,8 @@ namespace Infra.Tests
             var workbook = new HSSFWorkbook(new MemoryStream(bytes));
             ISheet sheet = workbook.GetSheet("Sales");
             Assert.Equal("Sales 2020", sheet.GetRow(0).GetCell(0).StringCellValue);
-            Assert.Equal("A1:C1", sheet.GetMergedRegion(0).FormatAsString());
-            Assert.Equal(new[] { "Qty", "Item name", "Unit price" }, sheet.GetRow(1).Cells.Select(c => c.StringCellValue));
+            Assert.Equal("A1:D1", sheet.GetMergedRegion(0).FormatAsString());
+            Assert.Equal(new[] { "Qty", "Item name", "Unit price", "Checked" }, sheet.GetRow(1).Cells.Select(c => c.StringCellValue));
             // Values sit under their own header, whatever order the class declares its properties in.
             Assert.Equal("Pen", sheet.GetRow(2).GetCell(1).StringCellValue);
             Assert.Equal(3, sheet.GetRow(2).GetCell(0).NumericCellValue);

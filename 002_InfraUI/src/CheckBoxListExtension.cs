@@ -256,9 +256,9 @@ namespace Infra.UI
                                                     IEnumerable<SelectListItem> selectList,
                                                     IDictionary<string, object> htmlAttributes, Position position)
         {
-            // Vertical gives span and any other position gives div; the same tag wraps each item
-            // and the whole list.
-            var listItems = position == Position.Vertical ? "span" : "div";
+            // Vertical gives div (items stacked) and any other position gives span (items side by
+            // side); the same tag wraps each item and the whole list.
+            var listItems = position == Position.Vertical ? "div" : "span";
             // Adds the template prefix: prefix "Order" with name "Roles" gives "Order.Roles". This
             // full name is used for ModelState, ViewData, ids and the name attribute.
             string fullName = htmlHelper.ViewContext.ViewData.TemplateInfo.GetFullHtmlFieldName(name);
@@ -296,7 +296,7 @@ namespace Infra.UI
             // caller's list sees the new flags.
             if (defaultValue != null)
             {
-                var defaultVal = defaultValue as IEnumerable;
+                var defaultVal = defaultValue is string || !(defaultValue is IEnumerable) ? new[] { defaultValue } : (IEnumerable)defaultValue;
                 IEnumerable<string> values = from object value in defaultVal
                                              select Convert.ToString(value, CultureInfo.CurrentCulture);
                 var selectedValues = new HashSet<string>(values, StringComparer.OrdinalIgnoreCase);

@@ -61,16 +61,16 @@ namespace Infra.UI
             #endregion
             foreach (var filterdescriptor in filterDescriptors)
             {
-                // A composite descriptor is flattened: its children are added one by one, so a
-                // composite of two conditions on one column yields two entries.
+                // A composite descriptor is flattened: its children, and those of composites nested
+                // in it, are added one by one, so a composite of two conditions on one column yields
+                // two entries.
                 if (filterdescriptor is CompositeFilterDescriptor)
                 {
                     var objFilters = (CompositeFilterDescriptor)filterdescriptor;
 
-                    foreach (var item in objFilters.FilterDescriptors)
+                    foreach (var item in objFilters.FilterDescriptors.ConvertToFilterparamCollection())
                     {
-                        var objItem = (FilterDescriptor)item;
-                        filterParamCollection.Add(objItem.ConvertToFilterparam());
+                        filterParamCollection.Add(item);
                     }
                 }
                 else

@@ -51,8 +51,8 @@ namespace Infra.UI
         /// </summary>
         private string rowTitle;
         /// <summary>
-        /// Set only by the RowTitle setter and only ever to true; Export reads it to add the merged
-        /// title row.
+        /// Set only by the RowTitle setter, true while the title has text; Export reads it to add
+        /// the merged title row.
         /// </summary>
         private bool hasTitleRow = false;
         /// <summary>
@@ -98,10 +98,14 @@ namespace Infra.UI
             set
             {
                 rowTitle = value;
-                // Null or empty text leaves the title flag as it was.
+                // Null or empty text clears the title flag.
                 if (!string.IsNullOrEmpty(value))
                 {
                     hasTitleRow = true;
+                }
+                else
+                {
+                    hasTitleRow = false;
                 }
             }
         }
@@ -331,8 +335,8 @@ namespace Infra.UI
                         if (!HeaderRowTemplate.Cells.Contains(new HeaderCell(pInfo.Name), new HeaderCellComparer()))
                         {
                             // A property is exported only when some header cell's BindTo equals
-                            // its name exactly, letter case included; the comparer also needs
-                            // every template cell to have a non-null BindTo.
+                            // its name exactly, letter case included; a cell with no BindTo binds
+                            // no property.
                             continue;
                         }
 
@@ -551,8 +555,8 @@ namespace Infra.UI
         public bool Equals(HeaderCell x, HeaderCell y)
         {
             // Compares BindTo with string.Equals, which is ordinal and case-sensitive; a null
-            // BindTo on x throws.
-            return x.BindTo.Equals(y.BindTo);
+            // BindTo equals only another null.
+            return string.Equals(x.BindTo, y.BindTo);
         }
 
         public int GetHashCode(HeaderCell obj)

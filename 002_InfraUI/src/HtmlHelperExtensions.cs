@@ -603,7 +603,7 @@ namespace Infra.UI
             var rootAction = SiteMap.RootNode["action"].ToString();
            
             // add home link to first text on breadcrumb
-            var rootLink = rootArea + "/" + rootController + "/" + rootAction;
+            var rootLink = (string.IsNullOrEmpty(rootArea) ? string.Empty : "/" + rootArea) + "/" + rootController + "/" + rootAction;
 
             var ulTag = new TagBuilder("ul");
             ulTag.AddCssClass("breadCrumb");

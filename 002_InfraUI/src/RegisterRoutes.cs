@@ -34,7 +34,7 @@ namespace Infra.UI
 
             //Required until this routing issue is resolved:
             //http://aspnet.uservoice.com/forums/41199-general-ideas/suggestions/1233418-favicon-route-handler-on-iis7
-            _routes.IgnoreRoute("{*favicon}", new { method = @"(.*/)?favicon.ico(/.*)?" });
+            _routes.IgnoreRoute("{*favicon}", new { favicon = @"(.*/)?favicon.ico(/.*)?" });
 
             _routes.MapRoute("Default",
                    "{controller}/{action}/{id}",
