@@ -12,9 +12,7 @@ namespace Infra.Helper.Common
         public static T ResolveObject<T>()
         {
             IServiceLocator locator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current;
-            object objResult = locator.GetInstance(typeof(T));
-
-            return (T)objResult;
+            return (T)locator.GetInstance(typeof(T));
         }
 
         /// <summary>
@@ -26,32 +24,30 @@ namespace Infra.Helper.Common
         public static T ResolveObject<T>(string key)
         {
             IServiceLocator locator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current;
-            object objResult = locator.GetInstance(typeof(T), key);
-
-            return (T)objResult;
+            return (T)locator.GetInstance(typeof(T), key);
         }
 
         /// <summary>
         /// Resolves the Object by passing the Type
         /// </summary>
-        /// <param name="obj">type</param>
+        /// <param name="type">type</param>
         /// <returns>the object</returns>
-        public static object ResolveObject(System.Type obj)
+        public static object ResolveObject(System.Type type)
         {
             IServiceLocator locator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current;
-            return locator.GetInstance(obj);
+            return locator.GetInstance(type);
         }
 
         /// <summary>
         /// Resolves the Object by passing the Type and Key
         /// </summary>
-        /// <param name="obj">type</param>
+        /// <param name="type">type</param>
         /// <param name="key">key</param>
         /// <returns>the object</returns>
-        public static object ResolveObject(System.Type obj, string key)
+        public static object ResolveObject(System.Type type, string key)
         {
             IServiceLocator locator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current;
-            return locator.GetInstance(obj, key);
+            return locator.GetInstance(type, key);
         }
     }
 }

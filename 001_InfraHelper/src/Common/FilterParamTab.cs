@@ -66,14 +66,12 @@ namespace Infra.Helper.Common
     {
         public virtual IOracleCustomType CreateObject()
         {
-            FilterParamTab obj = new FilterParamTab();
-            return obj;
+            return new FilterParamTab();
         }
 
         public virtual Array CreateArray(int length)
         {
-            OraFilterParamMapper[] array = new OraFilterParamMapper[length];
-            return (System.Array)array;
+            return new OraFilterParamMapper[length];
         }
 
         public virtual Array CreateStatusArray(int length)

@@ -9,8 +9,7 @@ namespace Infra.Helper.Common
     {
         public virtual IOracleCustomType CreateObject()
         {
-            OraFilterParamMapper mapper = new OraFilterParamMapper();
-            return ((IOracleCustomType)mapper);
+            return new OraFilterParamMapper();
         }
     }
 }

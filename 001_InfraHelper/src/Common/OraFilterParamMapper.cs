@@ -26,13 +26,13 @@ namespace Infra.Helper.Common
 
         #region Constructors
 
-        public OraFilterParamMapper(FilterParam FilterParam)
+        public OraFilterParamMapper(FilterParam filterParam)
         {
-            this.objFilterParam = FilterParam;
-            this.FilterOperatorOpt = (int)FilterParam.FilterOperator;
-            this.FilterDataTypeOpt = (int)FilterParam.FilterDataType;
-            this.FilterValue = FilterParam.FilterValue;
-            this.FilterKey = FilterParam.FilterKey;
+            this.objFilterParam = filterParam;
+            this.FilterOperatorOpt = (int)filterParam.FilterOperator;
+            this.FilterDataTypeOpt = (int)filterParam.FilterDataType;
+            this.FilterValue = filterParam.FilterValue;
+            this.FilterKey = filterParam.FilterKey;
         }
 
         public OraFilterParamMapper()
@@ -49,8 +49,7 @@ namespace Infra.Helper.Common
         {
             get
             {
-                FilterParam PARAM = new FilterParam();
-                return PARAM;
+                return new FilterParam();
             }
         }
 

@@ -229,8 +229,7 @@ namespace Infra.Helper.Common
         {
             var js = new JavaScriptSerializer();
             js.MaxJsonLength = int.MaxValue;
-            var result = js.Serialize(obj);
-            return result;
+            return js.Serialize(obj);
         }
 
         /// <summary>
@@ -814,14 +813,14 @@ namespace Infra.Helper.Common
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <param name="objCols"></param>
-        /// <param name="stroOrderByExpression"></param>
+        /// <param name="strOrderByExpression"></param>
         /// <returns></returns>
-        public static EntityCollection<T> OrderBy<T>(this EntityCollection<T> objCols, string stroOrderByExpression)
+        public static EntityCollection<T> OrderBy<T>(this EntityCollection<T> objCols, string strOrderByExpression)
         {
-            if (objCols == null || string.IsNullOrEmpty(stroOrderByExpression))
+            if (objCols == null || string.IsNullOrEmpty(strOrderByExpression))
                 throw new BaseException("Filter argument can't be null");
 
-            return objCols.AsQueryable().OrderBy(stroOrderByExpression).ToEntityCollection();
+            return objCols.AsQueryable().OrderBy(strOrderByExpression).ToEntityCollection();
         }
         /// <summary>
         /// Convert the Filter to a linq express string
@@ -858,12 +857,12 @@ namespace Infra.Helper.Common
                 }
                 else if (item.FilterOperator == FilterOperatorOption.IsContainedNotIn)
                 {
-                    EntityCollection<string> feilds = item.FilterValue.Split(',').ToEntityCollection();
+                    EntityCollection<string> values = item.FilterValue.Split(',').ToEntityCollection();
                     string filterKey = FilterMember(item.FilterKey);
                     sb.Append(" and ");
                     sb.Append(filterKey);
                     sb.Append("!=null and !(");
-                    sb.Append(string.Join(" or ", feilds.Select(f => filterKey + ".ToString().ToUpper().Equals(\"" + f.ToUpper(CultureInfo.InvariantCulture).Replace("\"", "\"\"") + "\")")));
+                    sb.Append(string.Join(" or ", values.Select(f => filterKey + ".ToString().ToUpper().Equals(\"" + f.ToUpper(CultureInfo.InvariantCulture).Replace("\"", "\"\"") + "\")")));
                     sb.Append(")");
                 }
                 else if (item.FilterOperator == FilterOperatorOption.IsEqualTo)
@@ -891,8 +890,7 @@ namespace Infra.Helper.Common
                 }
                 
             }
-            string query = sb.ToString();
-            return query;
+            return sb.ToString();
         }
 
         private static string FilterMember(string key)
@@ -915,21 +913,21 @@ namespace Infra.Helper.Common
         /// <typeparam name="T"></typeparam>
         /// <param name="objCols"></param>
         /// <param name="objFilters"></param>
-        /// <param name="stroOrderByExpression"></param>
+        /// <param name="strOrderByExpression"></param>
         /// <returns></returns>
-        public static EntityCollection<T> Filter<T>(this EntityCollection<T> objCols, FilterParamCollection objFilters, string stroOrderByExpression = null)
+        public static EntityCollection<T> Filter<T>(this EntityCollection<T> objCols, FilterParamCollection objFilters, string strOrderByExpression = null)
         {
             if (objCols == null || objFilters == null)
                 throw new BaseException("Filter argument can't be null");
 
             try
             {
-                string OrderBy = GetDynamicLinqString(objFilters);
+                string filterExpression = GetDynamicLinqString(objFilters);
 
-                if (string.IsNullOrEmpty(stroOrderByExpression))
-                    objCols = objCols.AsQueryable().Where(OrderBy).ToEntityCollection();
+                if (string.IsNullOrEmpty(strOrderByExpression))
+                    objCols = objCols.AsQueryable().Where(filterExpression).ToEntityCollection();
                 else
-                    objCols = objCols.AsQueryable().Where(OrderBy).OrderBy(stroOrderByExpression).ToEntityCollection();
+                    objCols = objCols.AsQueryable().Where(filterExpression).OrderBy(strOrderByExpression).ToEntityCollection();
 
                 return objCols;
             }
@@ -1072,12 +1070,12 @@ namespace Infra.Helper.Common
                                 (System.Linq.Expressions.ParameterExpression)left.Expression;
             System.Linq.Expressions.ParameterExpression dtoParam = 
                                     System.Linq.Expressions.Expression.Parameter(type, parm.Name);
-            System.Linq.Expressions.ConstantExpression righEx = 
+            System.Linq.Expressions.ConstantExpression rightEx = 
                                     System.Linq.Expressions.Expression.Constant(right.Value);
             System.Linq.Expressions.MemberExpression exLeft = 
                                     System.Linq.Expressions.Expression.Property(dtoParam, type.GetProperty(left.Member.Name));
             System.Linq.Expressions.BinaryExpression exRaw = 
-                                    System.Linq.Expressions.Expression.Equal(exLeft,righEx);
+                                    System.Linq.Expressions.Expression.Equal(exLeft,rightEx);
             System.Linq.Expressions.Expression<Func<TEntity, bool>> output = 
                                     System.Linq.Expressions.Expression.Lambda<Func<TEntity, bool>>(exRaw, dtoParam);
 
@@ -1150,7 +1148,7 @@ namespace Infra.Helper.Common
 
             OracleParameter filterParam = new OracleParameter(inputParamName, OracleDbType.Array,
                                             ParameterDirection.Input);
-            OraFilterParamMapper[] PoraFilterParamMapper;
+            OraFilterParamMapper[] oraFilterParams;
 
             EntityCollection<OraFilterParamMapper> filterParamMapper = new EntityCollection<OraFilterParamMapper>();
             if (objFilterParam != null && objFilterParam.Count > 0)
@@ -1163,13 +1161,13 @@ namespace Infra.Helper.Common
                     oraFilterMap.FilterValue = item.FilterValue;
                     filterParamMapper.Add(oraFilterMap);
                 }
-                PoraFilterParamMapper = filterParamMapper.ConvertToArray();
+                oraFilterParams = filterParamMapper.ConvertToArray();
             }
             else
-                PoraFilterParamMapper = new OraFilterParamMapper[1];
+                oraFilterParams = new OraFilterParamMapper[1];
             filterParam.UdtTypeName = "FILTERPARAMTAB";
-            filterParam.Value = PoraFilterParamMapper;
-            filterParam.ArrayBindSize = new int[PoraFilterParamMapper.Length];
+            filterParam.Value = oraFilterParams;
+            filterParam.ArrayBindSize = new int[oraFilterParams.Length];
             filterParam.Direction = ParameterDirection.Input;
             return filterParam;
         }      

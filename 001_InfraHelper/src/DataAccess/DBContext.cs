@@ -129,8 +129,7 @@ namespace Infra.Helper.DataAccess
             }
             catch (OracleException objOraExp)
             {
-                DataStoreException exp = new DataStoreException(objOraExp);
-                throw exp;
+                throw new DataStoreException(objOraExp);
             }
             finally
             {
@@ -232,8 +231,7 @@ namespace Infra.Helper.DataAccess
             }
             catch (OracleException objOraExp)
             {
-                DataStoreException exp = new DataStoreException(objOraExp);
-                throw exp;
+                throw new DataStoreException(objOraExp);
             }
             finally
             {
@@ -305,8 +303,7 @@ namespace Infra.Helper.DataAccess
             }
             catch (OracleException objOraExp)
             {
-                DataStoreException exp = new DataStoreException(objOraExp);
-                throw exp;
+                throw new DataStoreException(objOraExp);
             }
             finally
             {

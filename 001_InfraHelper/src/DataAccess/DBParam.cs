@@ -153,14 +153,14 @@ namespace Infra.Helper.DataAccess
             this.ParamType = objParamType;
         }
 
-        public DBParam(string strParamName, DBParamType ObjParamType, object objParamVal, DbType objParamValType)
+        public DBParam(string strParamName, DBParamType objParamType, object objParamVal, DbType objParamValType)
         {
             if (string.IsNullOrEmpty(strParamName))
             {
                 throw new DataStoreException("DBParam argument can't be null");
             }
             this.ParamName = strParamName;
-            this.ParamType = ObjParamType;
+            this.ParamType = objParamType;
             this.ParamValue = objParamVal;
             this.ParamValType = objParamValType;
         }

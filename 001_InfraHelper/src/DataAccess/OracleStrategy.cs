@@ -54,7 +54,7 @@ namespace Infra.Helper.DataAccess
                 // Creating database                
                 Database objDb = this.CreateDatabase();
 
-                object iCnt = objDb.ExecuteScalar(System.Data.CommandType.Text, "SELECT USER FROM DUAL");
+                objDb.ExecuteScalar(System.Data.CommandType.Text, "SELECT USER FROM DUAL");
                 bIsDBOnline = true;
             }
             catch (OracleException)
@@ -89,9 +89,7 @@ namespace Infra.Helper.DataAccess
                     objDictCfgSrc.Add("dataConfiguration", keyOraDbSettings);
                     objDictCfgSrc.Add("connectionStrings", connectionSettings);
                     DatabaseProviderFactory factory = new DatabaseProviderFactory(objDictCfgSrc);
-                    Database defaultDB = factory.Create("DBConnectionString");
-
-                    return defaultDB;
+                    return factory.Create("DBConnectionString");
                 }
                 else
                 {
@@ -108,15 +106,12 @@ namespace Infra.Helper.DataAccess
                     objDictCfgSrc.Add("dataConfiguration", keyOraDbSettings);
                     objDictCfgSrc.Add("connectionStrings", connectionSettings);
                     DatabaseProviderFactory factory = new DatabaseProviderFactory(objDictCfgSrc);
-                    Database defaultDB = factory.Create("DBConnectionString");
-
-                    return defaultDB;
+                    return factory.Create("DBConnectionString");
                 }
             }
             catch (OracleException objOraExp)
             {
-                DataStoreException exp = new DataStoreException(objOraExp);
-                throw exp;
+                throw new DataStoreException(objOraExp);
             }
         }
 
@@ -155,8 +150,7 @@ namespace Infra.Helper.DataAccess
             }
             catch (OracleException objOraExp)
             {
-                DataStoreException exp = new DataStoreException(objOraExp);
-                throw exp;
+                throw new DataStoreException(objOraExp);
             }
         }
 
@@ -185,18 +179,16 @@ namespace Infra.Helper.DataAccess
 
                         if (objParam.FilterParamCollection.Count > 0)
                         {
-                            foreach (FilterParam fltLst in objParam.FilterParamCollection)
+                            foreach (FilterParam objFilter in objParam.FilterParamCollection)
                             {
-                                OraFilterParamMapper objFilerParams = new OraFilterParamMapper(fltLst);
-                                objOraFltLst.Add(objFilerParams);
+                                objOraFltLst.Add(new OraFilterParamMapper(objFilter));
                             }
 
                             objOraFlt = Utility.ConvertToArray(objOraFltLst);
                         }
                         else
                         {
-                            OraFilterParamMapper[] objOraFltLst1 = new OraFilterParamMapper[1];
-                            objOraFlt = objOraFltLst1;
+                            objOraFlt = new OraFilterParamMapper[1];
                         }
 
                         objParam.UdtTypeName = "FILTERPARAMTAB";
@@ -208,8 +200,7 @@ namespace Infra.Helper.DataAccess
             }
             catch (OracleException objOraExp)
             {
-                DataStoreException exp = new DataStoreException(objOraExp);
-                throw exp;
+                throw new DataStoreException(objOraExp);
             }
         }
     }
