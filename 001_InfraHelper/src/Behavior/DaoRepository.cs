@@ -22,14 +22,13 @@ namespace Infra.Helper.Behavior
         
         public virtual EntityCollection<D> ReadAll()
         {
-            EntityCollection<E> Entity = Utility.ToEntityCollection(objDBContext.GetAll<E>());
-            return Utility.InjectFromColls<D>(Entity);
+            return Utility.InjectFromColls<D>(Utility.ToEntityCollection(objDBContext.GetAll<E>()));
         }
 
         public virtual QueryResult<D> ReadBy(Func<D, bool> predicate)
         {
-            IEnumerable<D> koll = ReadAll().Where(predicate);
-            EntityCollection<D> entityCollection = Utility.InjectFromColls<D>(koll);
+            IEnumerable<D> matches = ReadAll().Where(predicate);
+            EntityCollection<D> entityCollection = Utility.InjectFromColls<D>(matches);
 
             QueryResult<D> queryResult = new QueryResult<D>();
             queryResult.RecordCount = entityCollection.Count();

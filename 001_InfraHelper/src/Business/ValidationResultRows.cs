@@ -8,19 +8,19 @@ namespace Infra.Helper.Business
 {
     public class ValidationResultRows: EntityCollection<ValidationResultRow>
     {
-        private EntityCollection<ValidationResultRow> ValidationResults;
+        private EntityCollection<ValidationResultRow> rows;
 
         public ValidationResultRows()
         {
             // the rows are kept in the collection itself, so it shows them as any EntityCollection does
-            ValidationResults = this;
+            rows = this;
         }
 
         public void AddResult(ValidationResultRow vrValidationResult)
         {
             if (vrValidationResult == null) throw new BLException("AddResult argument can't be null");
             
-            ValidationResults.Add(vrValidationResult);
+            rows.Add(vrValidationResult);
         }
 
         public void AddResult(ValidationResults vrValidationResults)
@@ -28,10 +28,10 @@ namespace Infra.Helper.Business
             if (vrValidationResults == null) throw new BLException("AddResult argument can't be null");
             foreach (ValidationResult vr in vrValidationResults)
             {
-                ValidationResultRow vrvrow = new ValidationResultRow();
-                vrvrow.Key = vr.Key;
-                vrvrow.Message = vr.Message;
-                ValidationResults.Add(vrvrow);
+                ValidationResultRow row = new ValidationResultRow();
+                row.Key = vr.Key;
+                row.Message = vr.Message;
+                rows.Add(row);
             }
         }
 
@@ -41,12 +41,12 @@ namespace Infra.Helper.Business
 
             ValidationResultRow vr = new ValidationResultRow();
 
-            foreach (ValidationResultRow vrr in this)
+            foreach (ValidationResultRow row in this)
             {
-                if(vrr.Key.Equals(key))
+                if(row.Key.Equals(key))
                 {
-                    vr.Key = vrr.Key;
-                    vr.Message = vrr.Message;
+                    vr.Key = row.Key;
+                    vr.Message = row.Message;
                     break;
                 }
             }
@@ -57,7 +57,7 @@ namespace Infra.Helper.Business
         {
             get
             {
-                return ValidationResults.Count == 0;
+                return rows.Count == 0;
             }
         }
 
@@ -65,13 +65,13 @@ namespace Infra.Helper.Business
         {
             get
             {
-                return ValidationResults.Count;
+                return rows.Count;
             }
         }
 
         public new IEnumerator<ValidationResultRow> GetEnumerator() 
         {
-            foreach (ValidationResultRow rw in ValidationResults)
+            foreach (ValidationResultRow rw in rows)
                 yield return rw;
         }
     }

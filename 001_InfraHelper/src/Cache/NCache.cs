@@ -33,8 +33,7 @@ namespace Infra.Helper.Cache
             //Get Cache Server Name in Config File.
             if (objCache == null)
             {
-                string cacheName = ConfigManager.GetCacheName;
-                objCache = Alachisoft.NCache.Web.Caching.NCache.InitializeCache(cacheName);
+                objCache = Alachisoft.NCache.Web.Caching.NCache.InitializeCache(ConfigManager.GetCacheName);
             }
 
             long i = objCache.Count;

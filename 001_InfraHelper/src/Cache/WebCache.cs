@@ -121,12 +121,12 @@ namespace Infra.Helper.Cache
         /// </summary>
         /// <param name="Key"></param>
         /// <param name="Value"></param>
-        /// <param name="ItemRemoved"></param>
-        public void CacheCallBack(string Key, object Value, CacheItemRemovedReason ItemRemoved)
+        /// <param name="RemovedReason"></param>
+        public void CacheCallBack(string Key, object Value, CacheItemRemovedReason RemovedReason)
         {
             AppContext context = new AppContext("-1", "-1", ".NETRUNTIME");
 
-            LoggerManager.LogWarning(Key + " REMOVED", ItemRemoved.ToString(), context);
+            LoggerManager.LogWarning(Key + " REMOVED", RemovedReason.ToString(), context);
 
 
         }

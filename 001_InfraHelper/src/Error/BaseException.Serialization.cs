@@ -37,8 +37,7 @@ namespace Infra.Helper.Error
         private string GetSource()
         {
             System.Reflection.MemberInfo objMemberInfo = MethodInfo.GetCurrentMethod();
-            string strErrorSrc = string.Format("File:{0},TargetSite:{1},TargetSiteFull:{2}",StackTrace, TargetSite == null ? string.Empty : TargetSite.Name, objMemberInfo.ReflectedType.FullName);
-            return strErrorSrc;
+            return string.Format("File:{0},TargetSite:{1},TargetSiteFull:{2}",StackTrace, TargetSite == null ? string.Empty : TargetSite.Name, objMemberInfo.ReflectedType.FullName);
         }
 
 

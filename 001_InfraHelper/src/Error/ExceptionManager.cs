@@ -107,8 +107,7 @@ namespace Infra.Helper.Error
             // Wrap the known Application Exception into DAOException
             if (blnIsPropagate)
 			{
-				DAOException eDataLayer = new DAOException(objException.Message);
-				throw eDataLayer;
+				throw new DAOException(objException.Message);
                  }
              }
             catch (OracleException e)
@@ -146,8 +145,7 @@ namespace Infra.Helper.Error
                 // Wrap the known Application Exception into BLException
                 if (blnIsPropagate)
                 {
-                    BLException eDataLayer = new BLException(objException.Message);
-                    throw eDataLayer;
+                    throw new BLException(objException.Message);
                 }
             }
             catch (OracleException e)
@@ -183,8 +181,7 @@ namespace Infra.Helper.Error
                 // Wrap the known Application Exception into CacheException
                 if (blnIsPropagate)
                 {
-                    CacheException eDataLayer = new CacheException(objException.Message);
-                    throw eDataLayer;
+                    throw new CacheException(objException.Message);
                 }
             }
             catch (OracleException e)
@@ -220,8 +217,7 @@ namespace Infra.Helper.Error
                 // Wrap the known Application Exception into UIException
                 if (blnIsPropagate)
                 {
-                    UIException eDataLayer = new UIException(objException.Message);
-                    throw eDataLayer;
+                    throw new UIException(objException.Message);
                 }
             }
             catch (OracleException e)
@@ -256,8 +252,7 @@ namespace Infra.Helper.Error
                 // Wrap the known Application Exception into ServiceException
                 if (blnIsPropagate)
                 {
-                    ServiceException eDataLayer = new ServiceException(objException.Message);
-                    throw eDataLayer;
+                    throw new ServiceException(objException.Message);
                 }
             }
             catch (OracleException e)
@@ -277,10 +272,10 @@ namespace Infra.Helper.Error
             string strErrorText = string.Empty;
 
             // split 
-            string[] arrorastr = Regex.Split(strMessage, "ORA-");
-            if (arrorastr.Length > 0)
+            string[] arrOraErrors = Regex.Split(strMessage, "ORA-");
+            if (arrOraErrors.Length > 0)
             {
-                foreach (string str in arrorastr)
+                foreach (string str in arrOraErrors)
                 {
                     if (!string.IsNullOrEmpty(str))
                     {

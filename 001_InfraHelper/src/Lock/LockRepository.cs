@@ -131,9 +131,7 @@ namespace Infra.Helper.Lock
         /// </summary>
         public virtual IOracleCustomType CreateObject()
         {
-            TYPE_LOCK_OBJMAPPER objTYPE_LOCK_OBJMAPPER = new TYPE_LOCK_OBJMAPPER();
-
-            return objTYPE_LOCK_OBJMAPPER;
+            return new TYPE_LOCK_OBJMAPPER();
         }
 
     }

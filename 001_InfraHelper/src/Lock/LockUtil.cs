@@ -51,13 +51,9 @@ namespace Infra.Helper.Lock
         }
 
 
-        private static EntityCollection<LockReference> ReadLockRefFromCache()
+        private static EntityCollection<LockReference> ReadLockRefs()
         {
-            EntityCollection<LockReference> objLockRefs = new EntityCollection<LockReference>();
-
-            objLockRefs = ReadLockRefFromFile();
-
-            return objLockRefs;
+            return ReadLockRefFromFile();
         }
         #endregion
         
@@ -66,7 +62,7 @@ namespace Infra.Helper.Lock
 
         public static string ReadPkgName(long? ProgramId)
         {
-            EntityCollection<LockReference> objLockRef = ReadLockRefFromCache();
+            EntityCollection<LockReference> objLockRef = ReadLockRefs();
             EntityCollection<LockReference> objLockRefPkg = objLockRef.Filter(m => (m.ProgramUid.Equals(ProgramId)));
             string strPkgName = string.Empty;
             //1 is reserved for Common Lock
@@ -81,7 +77,7 @@ namespace Infra.Helper.Lock
 
         public static int ReadElapsedTime(long ProgramId)
         {
-            EntityCollection<LockReference> objLockRef = ReadLockRefFromCache();
+            EntityCollection<LockReference> objLockRef = ReadLockRefs();
             EntityCollection<LockReference> objLockRefPkg = objLockRef.Filter(m => (m.ProgramUid.Equals(ProgramId)));
             //a program with no entry locks through PKG_LOCK.LockCommon, so it takes the COMMON program's time
             if (objLockRefPkg.Count == 0) return ReadElapsedTime(ReadDefaultProgramId);
@@ -94,8 +90,8 @@ namespace Infra.Helper.Lock
         {
             get
             {
-                EntityCollection<LockReference> objLockRef = ReadLockRefFromCache();
-                EntityCollection<LockReference> objLockRefPkg = objLockRef.Filter(m => (m.ProgramName.Equals("COMMON"))); ;
+                EntityCollection<LockReference> objLockRef = ReadLockRefs();
+                EntityCollection<LockReference> objLockRefPkg = objLockRef.Filter(m => (m.ProgramName.Equals("COMMON")));
 
                 return objLockRefPkg[0].ProgramUid;
             }

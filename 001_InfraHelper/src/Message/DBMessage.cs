@@ -20,11 +20,7 @@ namespace Infra.Helper.Message
         /// <returns></returns>
         public string ReadMessageDesc(int MsgId)
         {
-            EntityCollection<AppMessage> msgCollection;
-            AppMessage objMsg;
-            msgCollection = ReadAll();
-
-            objMsg = msgCollection.SingleOrDefault(o => o.ErrorId.Equals(MsgId));
+            AppMessage objMsg = ReadAll().SingleOrDefault(o => o.ErrorId.Equals(MsgId));
 
             return objMsg != null ? objMsg.Description : null;
         }
@@ -36,13 +32,7 @@ namespace Infra.Helper.Message
         /// <returns></returns>
         public AppMessage ReadMessage(int MsgId)
         {
-            EntityCollection<AppMessage> msgCollection;
-            AppMessage objMsg;
-            msgCollection = ReadAll();
-
-            objMsg = msgCollection.SingleOrDefault(o => o.ErrorId.Equals(MsgId));
-
-            return objMsg;
+            return ReadAll().SingleOrDefault(o => o.ErrorId.Equals(MsgId));
         }
 
         private EntityCollection<AppMessage> ReadAll()

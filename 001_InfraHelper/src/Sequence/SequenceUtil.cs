@@ -176,14 +176,14 @@ namespace Infra.Helper.Sequence
                 if ((properties != null) && (properties.Length > 0))
                 {
                     // Special object types of interest
-                    Type isequenceType = typeof(IEnumerable<ISequence>);
+                    Type sequenceListType = typeof(IEnumerable<ISequence>);
                     Type seqNameAttr = typeof(SequenceNameAttribute);
                     SequenceNameAttribute snaAttr = null;
                     IEnumerable<ISequence> iSeqs = null;
                     List<UID> uids = null;
                     Type uidType = typeof(UID);
                     Type propertyType = null;
-                    object[] cutomeAttrib = null;
+                    object[] customAttributes = null;
                     object value = null;
                     UID uid = null;
                     for (int index = 0; index < properties.Length; index++)
@@ -220,12 +220,12 @@ namespace Infra.Helper.Sequence
                                     continue;
                                 }
 
-                                cutomeAttrib = property.GetCustomAttributes(seqNameAttr, true);
-                                if ((cutomeAttrib != null) && (cutomeAttrib.Length > 0))
+                                customAttributes = property.GetCustomAttributes(seqNameAttr, true);
+                                if ((customAttributes != null) && (customAttributes.Length > 0))
                                 {
-                                    for (int attIndex = 0; attIndex < cutomeAttrib.Length; attIndex++)
+                                    for (int attIndex = 0; attIndex < customAttributes.Length; attIndex++)
                                     {
-                                        snaAttr = cutomeAttrib[attIndex] as SequenceNameAttribute;
+                                        snaAttr = customAttributes[attIndex] as SequenceNameAttribute;
                                         if ((snaAttr != null) && (!string.IsNullOrWhiteSpace(snaAttr.Name)))
                                         {
                                             // Found custom attribute
@@ -250,7 +250,7 @@ namespace Infra.Helper.Sequence
                                     }
                                 }
                             }
-                            else if (isequenceType.IsAssignableFrom(propertyType))
+                            else if (sequenceListType.IsAssignableFrom(propertyType))
                             {
                                 // if ISequence, read the ISequence Value and recursively call GetSequenceInfo with the value
                                 value = property.GetValue(data, null);
@@ -327,14 +327,12 @@ namespace Infra.Helper.Sequence
         /// <returns>Returns the resulted sequence string</returns>
         private static string GetDBSequence(string sequenceRequirements)
         {
-            string result = null;
             DBParam outParam = new DBParam("p_result", DBParamType.OutParameter);
             EntityCollection<IDBParam> dbParams = new EntityCollection<IDBParam>();
             dbParams.Add(new DBParam("p_seq_info", sequenceRequirements, System.Data.DbType.String));
             dbParams.Add(outParam);
             DBFacade.Oracle().ExecuteNonQuery("GetSequences", dbParams);
-            result = outParam.ParamValue as string;
-            return result;
+            return outParam.ParamValue as string;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Infra.Helper.Session
         public static void Add(string strKey, object objVal)
         {
             if (string.IsNullOrEmpty(strKey) || null == objVal)
-                throw new BaseException("Add argument can't be null"); ;
+                throw new BaseException("Add argument can't be null");
 
             objAppSession.Add(StrUniqueKey, strKey, objVal);
 

@@ -16,7 +16,7 @@ namespace Infra.Helper.Session
         /// <summary>
         /// Static session member: one table of values per unique id
         /// </summary>
-        private static Hashtable Hashtable = new Hashtable();
+        private static Hashtable sessions = new Hashtable();
 
         /// <summary>
         /// Add the session information
@@ -26,7 +26,7 @@ namespace Infra.Helper.Session
         /// <param name="objVal">Value that has to be stored</param>
         public void Add(string strUniqueID, string strKey, object objVal)
         {
-            lock (Hashtable)
+            lock (sessions)
             {
                 Hashtable objSession = Session(strUniqueID);
                 if (objSession.ContainsKey(strKey))
@@ -47,7 +47,7 @@ namespace Infra.Helper.Session
         /// <returns>return the session information if it exists otherwise throws exception</returns>
         public T Get<T>(string strUniqueID, string strKey)
         {
-            lock (Hashtable)
+            lock (sessions)
             {
                 return (T)Session(strUniqueID)[strKey];
             }
@@ -60,7 +60,7 @@ namespace Infra.Helper.Session
         /// <param name="strKey">Key name to index</param>
         public void Remove(string strUniqueID, string strKey)
         {
-            lock (Hashtable)
+            lock (sessions)
             {
                 Session(strUniqueID).Remove(strKey);
             }
@@ -72,9 +72,9 @@ namespace Infra.Helper.Session
         /// <param name="strUniqueID">unique id like session id</param>
         public void RemoveAll(string strUniqueID)
         {
-            lock (Hashtable)
+            lock (sessions)
             {
-                Hashtable.Remove(strUniqueID);
+                sessions.Remove(strUniqueID);
             }
         }
 
@@ -84,11 +84,11 @@ namespace Infra.Helper.Session
         /// <param name="strUniqueID">unique id like session id</param>
         private static Hashtable Session(string strUniqueID)
         {
-            Hashtable objSession = (Hashtable)Hashtable[strUniqueID];
+            Hashtable objSession = (Hashtable)sessions[strUniqueID];
             if (objSession == null)
             {
                 objSession = new Hashtable();
-                Hashtable.Add(strUniqueID, objSession);
+                sessions.Add(strUniqueID, objSession);
             }
 
             return objSession;
