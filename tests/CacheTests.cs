@@ -40,24 +40,24 @@ namespace Infra.Tests
                 Provide<WebCache>();
                 LoggingTests.RecordingListener listener = new LoggingTests.RecordingListener();
                 System.Diagnostics.Trace.Listeners.Add(listener);
-                CacheManager.Insert("H3.web", "one");
-                Assert.True(CacheManager.IsValidCache("H3.web"));
-                Assert.Equal("one", CacheManager.GetData("H3.web"));
-                CacheManager.Remove("H3.web");
-                Assert.False(CacheManager.IsValidCache("H3.web"));
-                Assert.Null(CacheManager.GetData("H3.web"));
+                CacheManager.Insert("web", "one");
+                Assert.True(CacheManager.IsValidCache("web"));
+                Assert.Equal("one", CacheManager.GetData("web"));
+                CacheManager.Remove("web");
+                Assert.False(CacheManager.IsValidCache("web"));
+                Assert.Null(CacheManager.GetData("web"));
                 // the removal is logged under the runtime's own context, not a request's
-                Assert.Equal("H3.web REMOVED", listener.Entries[0].Title);
+                Assert.Equal("web REMOVED", listener.Entries[0].Title);
                 Assert.Equal("-1", listener.Entries[0].ExtendedProperties["Program"]);
 
                 string file = Path.GetTempFileName();
                 try
                 {
-                    CacheManager.Insert("H3.web.file", "two", file);
-                    Assert.Equal("two", CacheManager.GetData("H3.web.file"));
+                    CacheManager.Insert("web.file", "two", file);
+                    Assert.Equal("two", CacheManager.GetData("web.file"));
                     Thread.Sleep(1100);
                     File.AppendAllText(file, "changed");
-                    Assert.True(DropsWithin("H3.web.file", 10));
+                    Assert.True(DropsWithin("web.file", 10));
                 }
                 finally { File.Delete(file); }
 
@@ -76,38 +76,38 @@ namespace Infra.Tests
             {
                 Provide<Infra.Helper.Cache.NCache>();
                 // a fresh provider: the first call is IsValidCache, as CacheRepository makes it
-                Assert.False(CacheManager.IsValidCache("H3.n.a"));
-                CacheManager.Insert("H3.n.a", new TestItem { Name = "apple", Qty = 1 });
-                CacheManager.Insert("H3.n.b", new TestItem { Name = "banana", Qty = 2 });
-                Assert.True(CacheManager.IsValidCache("H3.n.a"));
-                Assert.Equal("banana", ((TestItem)CacheManager.GetData("H3.n.b")).Name);
+                Assert.False(CacheManager.IsValidCache("ncache.a"));
+                CacheManager.Insert("ncache.a", new TestItem { Name = "apple", Qty = 1 });
+                CacheManager.Insert("ncache.b", new TestItem { Name = "banana", Qty = 2 });
+                Assert.True(CacheManager.IsValidCache("ncache.a"));
+                Assert.Equal("banana", ((TestItem)CacheManager.GetData("ncache.b")).Name);
 
-                IDictionary bulk = CacheManager.GetBulk(new[] { "H3.n.a", "H3.n.b", "H3.n.none" });
+                IDictionary bulk = CacheManager.GetBulk(new[] { "ncache.a", "ncache.b", "ncache.none" });
                 Assert.Equal(2, bulk.Count);
-                Assert.Equal("apple", ((TestItem)bulk["H3.n.a"]).Name);
+                Assert.Equal("apple", ((TestItem)bulk["ncache.a"]).Name);
 
                 ICollection keys = CacheManager.Search("SELECT Infra.Tests.TestItem WHERE this.Qty = ?", new Hashtable { { "Qty", 2 } });
-                Assert.Equal(new object[] { "H3.n.b" }, keys);
+                Assert.Equal(new object[] { "ncache.b" }, keys);
                 IDictionary entries = CacheManager.SearchEntries("SELECT Infra.Tests.TestItem WHERE this.Name = ?", new Hashtable { { "Name", "apple" } });
-                Assert.Equal(1, ((TestItem)entries["H3.n.a"]).Qty);
+                Assert.Equal(1, ((TestItem)entries["ncache.a"]).Qty);
 
                 // another client of the same named cache puts an item in a group
-                Alachisoft.NCache.Web.Caching.NCache.InitializeCache("TestCache").Insert("H3.n.g", "g", "grp", "sub");
-                Assert.Equal(new object[] { "H3.n.g" }, CacheManager.GetGroupKeys("grp", "sub").ToArray());
+                Alachisoft.NCache.Web.Caching.NCache.InitializeCache("TestCache").Insert("ncache.g", "g", "grp", "sub");
+                Assert.Equal(new object[] { "ncache.g" }, CacheManager.GetGroupKeys("grp", "sub").ToArray());
 
                 string file = Path.GetTempFileName();
                 try
                 {
-                    CacheManager.Insert("H3.n.file", "f", file);
-                    Assert.True(CacheManager.IsValidCache("H3.n.file"));
+                    CacheManager.Insert("ncache.file", "f", file);
+                    Assert.True(CacheManager.IsValidCache("ncache.file"));
                     Thread.Sleep(1100);
                     File.AppendAllText(file, "changed");
-                    Assert.True(DropsWithin("H3.n.file", 10));
+                    Assert.True(DropsWithin("ncache.file", 10));
                 }
                 finally { File.Delete(file); }
 
-                CacheManager.Remove("H3.n.a");
-                Assert.False(CacheManager.IsValidCache("H3.n.a"));
+                CacheManager.Remove("ncache.a");
+                Assert.False(CacheManager.IsValidCache("ncache.a"));
                 Assert.Throws<BaseException>(() => CacheManager.Insert("", "v"));
                 Assert.Throws<BaseException>(() => CacheManager.Insert("k", "v", (string)null));
             });
@@ -141,7 +141,7 @@ namespace Infra.Tests
                 string file = Path.GetTempFileName();
                 CountingDal dal = new CountingDal();
                 ItemRepository repo = new ItemRepository();
-                repo.SetCLBehavior(new CacheItemSetting { CacheName = "H4.items", FileDependencyPath = file, DalObject = dal });
+                repo.SetCLBehavior(new CacheItemSetting { CacheName = "items", FileDependencyPath = file, DalObject = dal });
                 try
                 {
                     Assert.Equal(2, repo.ReadAll().QueryData.Count);
@@ -152,12 +152,12 @@ namespace Infra.Tests
 
                     Thread.Sleep(1100);
                     File.AppendAllText(file, "changed");
-                    Assert.True(DropsWithin("H4.items", 10));
+                    Assert.True(DropsWithin("items", 10));
                     repo.ReadAll();
                     Assert.Equal(2, dal.Calls);
 
                     ItemRepository failing = new ItemRepository();
-                    failing.SetCLBehavior(new CacheItemSetting { CacheName = "H4.fail", FileDependencyPath = file, DalObject = new CountingDal { Fail = true } });
+                    failing.SetCLBehavior(new CacheItemSetting { CacheName = "fail", FileDependencyPath = file, DalObject = new CountingDal { Fail = true } });
                     Assert.Equal("20001@no rows for you", Assert.Throws<CacheException>(() => failing.ReadAll()).Message);
                 }
                 finally { File.Delete(file); }
@@ -169,7 +169,7 @@ namespace Infra.Tests
             {
                 CountingDal direct = new CountingDal();
                 ItemRepository repo = new ItemRepository();
-                repo.SetCLBehavior(new CacheItemSetting { CacheName = "H4.direct", DalObject = direct });
+                repo.SetCLBehavior(new CacheItemSetting { CacheName = "direct", DalObject = direct });
                 Assert.Equal(2, repo.ReadAll().QueryData.Count);
                 repo.ReadAll();
                 Assert.Equal(2, direct.Calls);

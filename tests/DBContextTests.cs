@@ -12,7 +12,7 @@ using AppContext = Infra.Helper.Common.AppContext;
 
 namespace Infra.Tests
 {
-    /// <summary>H1: stored procedures through DBFacade.Oracle() / DBContext on the running PostgreSQL.</summary>
+    /// <summary>Stored procedures through DBFacade.Oracle() / DBContext on the running PostgreSQL.</summary>
     public class DBContextTests
     {
         public class Item

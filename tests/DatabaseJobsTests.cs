@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Infra.Tests
 {
-    /// <summary>H2, H5 (database part), H9, H10 on the running PostgreSQL.</summary>
+    /// <summary>Cache dependency, database session, messages and sequences on the running PostgreSQL.</summary>
     public class DatabaseJobsTests
     {
         public class Row

@@ -104,7 +104,7 @@ namespace Infra.Tests
         }
 
         /// <summary>
-        /// H9: the page's InfraRequired message comes through MessageManager and DBMessage from
+        /// The page's InfraRequired message comes through MessageManager and DBMessage from
         /// PKG_LOGGER.READMESSAGE, since the site has no MESSAGEFILEPATH file.
         /// </summary>
         [Fact]

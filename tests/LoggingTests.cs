@@ -32,7 +32,7 @@ namespace Infra.Tests
         private static RecordingListener SignedInSiteWithListener()
         {
             TestSupport.NewContainer().RegisterType<IApplicationSession, SingleToneSession>();
-            Utility.SetAppContext(new AppContext("H6.PARENT", "H6.PROG", "tester"));
+            Utility.SetAppContext(new AppContext("PARENT", "PROG", "tester"));
             RecordingListener listener = new RecordingListener();
             Trace.Listeners.Add(listener);
             return listener;
@@ -44,35 +44,35 @@ namespace Infra.Tests
             Isolated.Run(() =>
             {
                 RecordingListener listener = SignedInSiteWithListener();
-                LoggerManager.LogError("H6 title", "H6 error");
-                LoggerManager.LogError(new Log { Title = "H6 title", Message = "H6 error" });
-                LoggerManager.LogWarning("H6 title", "H6 warning");
-                LoggerManager.LogWarning(new Log { Title = "H6 title", Message = "H6 warning" });
-                LoggerManager.LogInformation("H6 title", "H6 info");
-                LoggerManager.LogInformation(new Log { Title = "H6 title", Message = "H6 info", AppContext = new AppContext("P", "H6.OWN", "other") });
+                LoggerManager.LogError("log title", "log error");
+                LoggerManager.LogError(new Log { Title = "log title", Message = "log error" });
+                LoggerManager.LogWarning("log title", "log warning");
+                LoggerManager.LogWarning(new Log { Title = "log title", Message = "log warning" });
+                LoggerManager.LogInformation("log title", "log info");
+                LoggerManager.LogInformation(new Log { Title = "log title", Message = "log info", AppContext = new AppContext("P", "OWN", "other") });
 
                 var expected = new[]
                 {
-                    Tuple.Create(TraceEventType.Error, LogCategory.Error, "H6 error", "H6.PROG"),
-                    Tuple.Create(TraceEventType.Error, LogCategory.Error, "H6 error", "H6.PROG"),
-                    Tuple.Create(TraceEventType.Warning, LogCategory.Warning, "H6 warning", "H6.PROG"),
-                    Tuple.Create(TraceEventType.Warning, LogCategory.Warning, "H6 warning", "H6.PROG"),
-                    Tuple.Create(TraceEventType.Information, LogCategory.Information, "H6 info", "H6.PROG"),
-                    Tuple.Create(TraceEventType.Information, LogCategory.Information, "H6 info", "H6.OWN"),
+                    Tuple.Create(TraceEventType.Error, LogCategory.Error, "log error", "PROG"),
+                    Tuple.Create(TraceEventType.Error, LogCategory.Error, "log error", "PROG"),
+                    Tuple.Create(TraceEventType.Warning, LogCategory.Warning, "log warning", "PROG"),
+                    Tuple.Create(TraceEventType.Warning, LogCategory.Warning, "log warning", "PROG"),
+                    Tuple.Create(TraceEventType.Information, LogCategory.Information, "log info", "PROG"),
+                    Tuple.Create(TraceEventType.Information, LogCategory.Information, "log info", "OWN"),
                 };
                 Assert.Equal(expected.Length, listener.Entries.Count);
                 for (int i = 0; i < expected.Length; i++)
                 {
                     LogEntry e = listener.Entries[i];
-                    Assert.Equal("H6 title", e.Title);
+                    Assert.Equal("log title", e.Title);
                     Assert.StartsWith(expected[i].Item3, e.Message);
                     Assert.Equal(expected[i].Item1, e.Severity);
                     Assert.Equal(new[] { expected[i].Item2 }, e.Categories);
                     Assert.Equal(expected[i].Item4, e.ExtendedProperties["Program"]);
                 }
-                Assert.Equal("H6.PARENT", listener.Entries[0].ExtendedProperties["ParentProgram"]);
+                Assert.Equal("PARENT", listener.Entries[0].ExtendedProperties["ParentProgram"]);
                 Assert.Throws<BaseException>(() => LoggerManager.LogError(null));
-                Assert.Throws<BaseException>(() => LoggerManager.LogWarning("H6 title", ""));
+                Assert.Throws<BaseException>(() => LoggerManager.LogWarning("log title", ""));
             });
         }
 
@@ -92,17 +92,17 @@ namespace Infra.Tests
                 };
                 foreach (var layer in layers)
                 {
-                    Exception cause = new InvalidOperationException("H7 went wrong");
+                    Exception cause = new InvalidOperationException("went wrong");
                     layer.Item1(cause, false);
                     LogEntry logged = listener.Entries.Last();
                     Assert.Equal(layer.Item3, logged.Title);
-                    Assert.StartsWith("H7 went wrong", logged.Message);
+                    Assert.StartsWith("went wrong", logged.Message);
                     Assert.Equal(TraceEventType.Error, logged.Severity);
-                    Assert.Equal("H6.PROG", logged.ExtendedProperties["Program"]);
+                    Assert.Equal("PROG", logged.ExtendedProperties["Program"]);
                     Assert.True(logged.ExtendedProperties.ContainsKey("ErrorStack"));
 
                     Exception thrown = Assert.Throws(layer.Item2, () => layer.Item1(cause, true));
-                    Assert.Equal("H7 went wrong", thrown.Message);
+                    Assert.Equal("went wrong", thrown.Message);
                     Assert.Throws<BaseException>(() => layer.Item1(null, true));
                 }
                 Assert.Equal(2 * layers.Length, listener.Entries.Count);

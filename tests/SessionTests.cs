@@ -33,21 +33,21 @@ namespace Infra.Tests
                 TestSupport.NewContainer().RegisterType(typeof(IApplicationSession), typeof(SessionManager).Assembly.GetType(provider, true));
                 bool inHttpSession = provider.EndsWith("MemorySession");
 
-                SessionManager.Add("H5.key", "one");
-                SessionManager.Add("H5.key", "two");
-                Assert.Equal("two", SessionManager.Get<string>("H5.key"));
-                Assert.Equal(inHttpSession ? "two" : null, HttpContext.Current.Session["H5.key"]);
-                SessionManager.Remove("H5.key");
-                Assert.Null(SessionManager.Get<string>("H5.key"));
+                SessionManager.Add("key", "one");
+                SessionManager.Add("key", "two");
+                Assert.Equal("two", SessionManager.Get<string>("key"));
+                Assert.Equal(inHttpSession ? "two" : null, HttpContext.Current.Session["key"]);
+                SessionManager.Remove("key");
+                Assert.Null(SessionManager.Get<string>("key"));
 
-                Utility.SetAppContext(new AppContext("H5.PARENT", "H5.PROG", "tester"));
+                Utility.SetAppContext(new AppContext("PARENT", "PROG", "tester"));
                 AppContext read = Utility.ReadAPPContext();
-                Assert.Equal("H5.PROG", read.Program);
-                Assert.Equal("H5.PARENT", read.ParentProgram);
+                Assert.Equal("PROG", read.Program);
+                Assert.Equal("PARENT", read.ParentProgram);
                 Assert.Equal("tester", read.User.LOGON_ID);
-                Utility.SetParentProgram("H5.OTHER");
-                Assert.Equal("H5.OTHER", Utility.ReadParentProgram());
-                Assert.Equal("H5.OTHER", Utility.ReadAPPContext().ParentProgram);
+                Utility.SetParentProgram("OTHER");
+                Assert.Equal("OTHER", Utility.ReadParentProgram());
+                Assert.Equal("OTHER", Utility.ReadAPPContext().ParentProgram);
 
                 SessionManager.RemoveAll();
                 Assert.Null(Utility.ReadParentProgram());
@@ -65,14 +65,14 @@ namespace Infra.Tests
             {
                 TestSupport.NewContainer().RegisterType<IApplicationSession, SingleToneSession>();
                 NewRequestWithSession("ann");
-                SessionManager.Add("H5.key", "ann's");
+                SessionManager.Add("key", "ann's");
                 NewRequestWithSession("bob");
-                Assert.Null(SessionManager.Get<string>("H5.key"));
-                SessionManager.Add("H5.key", "bob's");
+                Assert.Null(SessionManager.Get<string>("key"));
+                SessionManager.Add("key", "bob's");
                 SessionManager.RemoveAll();
 
                 NewRequestWithSession("ann");
-                Assert.Equal("ann's", SessionManager.Get<string>("H5.key"));
+                Assert.Equal("ann's", SessionManager.Get<string>("key"));
             });
         }
 
