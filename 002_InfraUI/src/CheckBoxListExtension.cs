@@ -258,7 +258,7 @@ namespace Infra.UI
         {
             // Vertical gives div (items stacked) and any other position gives span (items side by
             // side); the same tag wraps each item and the whole list.
-            var listItems = position == Position.Vertical ? "div" : "span";
+            var itemTag = position == Position.Vertical ? "div" : "span";
             // Adds the template prefix: prefix "Order" with name "Roles" gives "Order.Roles". This
             // full name is used for ModelState, ViewData, ids and the name attribute.
             string fullName = htmlHelper.ViewContext.ViewData.TemplateInfo.GetFullHtmlFieldName(name);
@@ -270,12 +270,12 @@ namespace Infra.UI
             // True when the list itself came from ViewData; then the separate ViewData value
             // lookup below is skipped and, unless ModelState has a value, the items keep their own
             // Selected flags.
-            bool usedModelState = false;
+            bool usedViewData = false;
 
             if (selectList == null)
             {
                 selectList = htmlHelper.GetSelectData(fullName);
-                usedModelState = true;
+                usedViewData = true;
             }
 
             // ModelState is checked first so a redisplayed form shows what the user posted rather
@@ -284,7 +284,7 @@ namespace Infra.UI
 
             // If we haven't already used ViewData to get the entire list of items then we need to
             // use the ViewData-supplied value before using the parameter-supplied value.
-            if (!usedModelState && defaultValue == null)
+            if (!usedViewData && defaultValue == null)
             {
                 defaultValue = htmlHelper.ViewData.Eval(fullName);
             }
@@ -318,14 +318,14 @@ namespace Infra.UI
             var index = 0;
             foreach (SelectListItem item in selectList)
             {
-                sb.AppendLine(ListItemToOption(item, fullName,index, listItems));
+                sb.AppendLine(ListItemToOption(item, fullName,index, itemTag));
                 index++;
             }
 
             // Caller attributes go in first, then the checklistbox class is added. The name is
             // then forced to the full name, replacing any caller name. GenerateId sets a sanitized
             // id (dots become underscores) only when the caller supplied no id.
-            var tb = new TagBuilder(listItems) {InnerHtml = sb.ToString()};
+            var tb = new TagBuilder(itemTag) {InnerHtml = sb.ToString()};
             tb.MergeAttributes(htmlAttributes);
             tb.AddCssClass("checklistbox");
             tb.MergeAttribute("name", fullName, replaceExisting: true);

@@ -1,7 +1,8 @@
 /*
  * Closes an inner panel header, writes two divider divs after it, then outputs client validation
- * through the view context. Only the first of Dispose or EndJim writes anything. The markup
- * matches what EndJalnoroInnerPanelHeader writes, so either way of closing gives the same HTML.
+ * through the view context. Only the first of Dispose or EndJalnoroInnerPanelHeader writes anything.
+ * The markup matches what the helper EndJalnoroInnerPanelHeader writes, so either way of closing gives
+ * the same HTML.
  */
 using System;
 using System.IO;
@@ -61,7 +62,7 @@ namespace Infra.UI
         }
 
 
-        public void EndJim()
+        public void EndJalnoroInnerPanelHeader()
         {
             Dispose(true);
         }

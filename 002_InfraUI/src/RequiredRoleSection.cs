@@ -50,7 +50,7 @@ namespace Infra.UI
         /// </summary>
         void IDisposable.Dispose()
         {
-            Disposed(true);
+            Dispose(true);
             GC.SuppressFinalize(this);   
         }
 
@@ -58,7 +58,7 @@ namespace Infra.UI
         /// Close off the section once
         /// </summary>
         /// <param name="disposing">true when disposing</param>
-        protected virtual void Disposed(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (!_disposed)
             {
@@ -80,7 +80,7 @@ namespace Infra.UI
         /// </summary>
         public void EndRequiredRoleSection()
         {
-            Disposed(true);
+            Dispose(true);
         }
         #endregion interface implementation
 

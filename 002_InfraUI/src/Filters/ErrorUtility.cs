@@ -50,19 +50,19 @@ namespace Infra.UI.Filters
         {
             if (message != null && message.Contains("$"))
             {
-                IExistenceDescriber proxy = null;
+                IExistenceDescriber describer = null;
                 try
                 {
-                    proxy = DIContainer.ResolveObject<IExistenceDescriber>();
+                    describer = DIContainer.ResolveObject<IExistenceDescriber>();
                 }
                 catch
                 {
-                    proxy = null;
+                    describer = null;
                 }
-                if (proxy == null)
-                    proxy = new ExistenceDescriber();
+                if (describer == null)
+                    describer = new ExistenceDescriber();
 
-                message = StringHelper.ReplaceFirstOccurance(message, "$", proxy.DescribeExistence(exists));
+                message = StringHelper.ReplaceFirstOccurance(message, "$", describer.DescribeExistence(exists));
             }
 
             return message;
