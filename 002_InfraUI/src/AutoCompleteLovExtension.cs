@@ -39,7 +39,7 @@ namespace Infra.UI
             #endregion
 
             var urlHelper = new UrlHelper(helper.ViewContext.RequestContext);
-            var actionUrl = urlHelper.Action("BindCommonAcLov", "CommonAcLov", new { area = LovArea });
+            var actionUrl = urlHelper.Action("BindCommonAcLov", LovController, new { area = LovArea });
 
             grid.Item1.ClientEvents(evts =>
             {
@@ -107,7 +107,7 @@ namespace Infra.UI
             #endregion
 
             var urlHelper = new UrlHelper(helper.ViewContext.RequestContext);
-            var actionUrl = urlHelper.Action("BindCommonAcLov", "CommonAcLov", new { area = LovArea });
+            var actionUrl = urlHelper.Action("BindCommonAcLov", LovController, new { area = LovArea });
 
             grid.Item1.ClientEvents(evts =>
             {
@@ -343,7 +343,7 @@ namespace Infra.UI
                                     int.Parse(pageSize));
 
             var urlHelper = new UrlHelper(helper.ViewContext.RequestContext);
-            var actionUrl = urlHelper.Action("BindCommonAcLov", "CommonAcLov", new { area = LovArea });
+            var actionUrl = urlHelper.Action("BindCommonAcLov", LovController, new { area = LovArea });
 
             grid.Item1
                 .HtmlAttributes(new
@@ -386,9 +386,7 @@ namespace Infra.UI
                 evts.OnDataBinding("MOL.Web.LOV.lvDataBinding");
             });
 
-            string lovGridRender = grid.Item1.ToHtmlString();
-
-            return MvcHtmlString.Create(lovGridRender);
+            return MvcHtmlString.Create(grid.Item1.ToHtmlString());
         }
 
         /// <summary>

@@ -152,7 +152,7 @@ namespace Infra.UI
                     IRow titleRow = sheet.CreateRow(rowNumber++);
                     // Row height is in twentieths of a point, so 17 * 20 gives a 17-point title
                     // row.
-                    titleRow.Height = Convert.ToInt16(17 * 20);
+                    titleRow.Height = 17 * 20;
 
                     // The merge spans columns 0 to Cells.Count - 1, so with five header cells it
                     // covers columns 0 to 4; it lines up with the header only when the CellIndex

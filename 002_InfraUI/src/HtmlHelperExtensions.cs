@@ -23,8 +23,7 @@ namespace Infra.UI
         /// <returns>HTML string from input</returns>
         public static string GetPageTitle(this HtmlHelper helper, string input)
         {
-            var result = string.Empty;
-            result = ConfigManager.Settings.SiteTitle;
+            var result = ConfigManager.Settings.SiteTitle;
             if (!string.IsNullOrEmpty(input))
             {
                 result = string.Format(CultureInfo.InvariantCulture, "{0} - {1}", result, input);

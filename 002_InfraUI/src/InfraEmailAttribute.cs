@@ -24,8 +24,7 @@ namespace Infra.UI
         {
             set
             {
-                string errorexpression = Infra.Helper.Message.MessageManager.ReadMessageDesc(value);
-                ErrorMessage = errorexpression;
+                ErrorMessage = Infra.Helper.Message.MessageManager.ReadMessageDesc(value);
             }
 
             get { return 0; }

@@ -14,8 +14,7 @@ namespace Infra.UI
             get { return 0; }
             set
             {
-                string messageDesc = MessageManager.ReadMessageDesc(value);
-                this.ErrorMessage = messageDesc;
+                this.ErrorMessage = MessageManager.ReadMessageDesc(value);
             }
         }
     }

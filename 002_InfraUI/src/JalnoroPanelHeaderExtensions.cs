@@ -38,9 +38,9 @@ namespace Infra.UI
             // Collapsed picks the plus icon with an Expand title, otherwise the minus icon with a
             // Collapse title.
             if (collapsed)
-                htmlHelper.ViewContext.Writer.Write("<img src=\"" + ((string)htmlHelper.ViewContext.RouteData.Values["Action"] == "Home".ToString() ? "Common/Content/MvcSite/images/plus.gif" : "../Common/Content/MvcSite/images/plus.gif") + "\" alt=\"\" title=\"Expand this panel\" />");
+                htmlHelper.ViewContext.Writer.Write("<img src=\"" + ((string)htmlHelper.ViewContext.RouteData.Values["Action"] == "Home" ? "Common/Content/MvcSite/images/plus.gif" : "../Common/Content/MvcSite/images/plus.gif") + "\" alt=\"\" title=\"Expand this panel\" />");
             else
-                htmlHelper.ViewContext.Writer.Write("<img src=\"" + ((string)htmlHelper.ViewContext.RouteData.Values["Action"] == "Home".ToString() ? "Common/Content/MvcSite/images/minus.gif" : "../Common/Content/MvcSite/images/minus.gif") + "\" alt=\"\" title=\"Collapse this panel\" />");
+                htmlHelper.ViewContext.Writer.Write("<img src=\"" + ((string)htmlHelper.ViewContext.RouteData.Values["Action"] == "Home" ? "Common/Content/MvcSite/images/minus.gif" : "../Common/Content/MvcSite/images/minus.gif") + "\" alt=\"\" title=\"Collapse this panel\" />");
             htmlHelper.ViewContext.Writer.Write("</a>");
 
 
