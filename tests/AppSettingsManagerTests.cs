@@ -6,7 +6,7 @@ namespace Infra.Tests
 {
     public class AppSettingsManagerTests
     {
-        /// <summary>U11: the theme and the unity module list come from appSettings.</summary>
+        /// <summary>The theme and the unity module list come from appSettings.</summary>
         [Fact]
         public void Reads_theme_and_unity_modules_from_app_settings()
         {

@@ -84,7 +84,7 @@ namespace Infra.Tests
         }
 
         /// <summary>
-        /// U1: Global.asax's Bootstrapper.Run built one container from Unity.config, CacheUnity.config
+        /// Global.asax's Bootstrapper.Run built one container from Unity.config, CacheUnity.config
         /// and the area's unity.config, and ran every named task.
         /// </summary>
         [Fact]
@@ -117,7 +117,7 @@ namespace Infra.Tests
         }
 
         /// <summary>
-        /// U2: BaseController's AppContext, ErrorController's views (Errorp for AJAX),
+        /// BaseController's AppContext, ErrorController's views (Errorp for AJAX),
         /// AjaxHandleErrorAttribute's JSON 500 logged through ExceptionManager, BaseViewModel's settings.
         /// </summary>
         [Fact]
